@@ -1,0 +1,86 @@
+using System.Windows;
+using System.Text;
+
+namespace W.Client.Base.CommonUtils
+{
+    public class AmountToZh_CN
+    {
+        public static string GetUpperDigits(string digits)
+        {
+            StringBuilder builder = new StringBuilder();
+            for (int i = 0; i < digits.Length; i++)
+            {
+                char n = digits[i];
+                if ((n != '0') || ((digits.Length == 1) || ((((i - 1) >= 0) && (digits[i - 1] != '0')) && (((i + 1) < digits.Length) && (digits[i + 1] != '0')))))
+                {
+                    builder.Append(GetUpperDigit(n));
+                }
+                if (n != '0')
+                {
+                    int num2 = (digits.Length - i) - 1;
+                    switch ((num2 % 6))
+                    {
+                        case 1:
+                            builder.Append("拾");
+                            break;
+
+                        case 2:
+                            builder.Append("佰");
+                            break;
+
+                        case 3:
+                            builder.Append("仟");
+                            break;
+
+                        case 4:
+                            builder.Append("万");
+                            break;
+
+                        case 5:
+                            builder.Append("亿");
+                            break;
+                    }
+                }
+            }
+            return builder.ToString();
+        }
+
+        private static char GetUpperDigit(char n)
+        {
+            if (!char.IsDigit(n))
+            {
+                return n;
+            }
+            switch (n)
+            {
+                case '1':
+                    return '壹';
+
+                case '2':
+                    return '贰';
+
+                case '3':
+                    return '叁';
+
+                case '4':
+                    return '肆';
+
+                case '5':
+                    return '伍';
+
+                case '6':
+                    return '陆';
+
+                case '7':
+                    return '柒';
+
+                case '8':
+                    return '捌';
+
+                case '9':
+                    return '玖';
+            }
+            return '零';
+        }
+    }
+}

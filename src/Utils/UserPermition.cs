@@ -1,0 +1,24 @@
+using W.Client.Data;
+
+namespace W.Client.Utils
+{
+    public class UserPermition
+    {
+        /// <summary>
+        /// 判断用户是否有该权限
+        /// </summary>
+        public static bool HasPermition(string aPermitionCode)
+        {
+            var list = AppData.UserPermition;
+            foreach (var item in list)
+            {
+                if (aPermitionCode.Equals(item))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace W.Client.Views.CF.SystemSetting
+{
+    using System.Windows.Controls;
+    using W.Client.Model;
+    using W.Client.ViewModels.Common;
+    using W.Model.CF;
+
+    /// <summary>
+    /// TextToSpeechPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class TextToSpeechPage : Page
+    {
+        public TextToSpeechPage()
+        {
+            // Builds controls from XAML; code touching named elements must follow this.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace W.Client.Views.JD
+{
+    /// <summary>
+    /// JDDataPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class JDDataPage : Page
+    {
+        public JDDataPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,7 +1,6 @@
 namespace W.Client
 {
     using Microsoft.Practices.Prism.Commands;
-    using Microsoft.Practices.Prism.Regions;
     using Microsoft.Practices.Prism.ViewModel;
     using System;
     using System.Collections.Generic;
@@ -11,7 +10,7 @@ namespace W.Client
     using System.Windows;
     using W.Client.Utils;
     using W.Client.Utils.DBUtils;
-    using W.Controls;
+    using DbType = W.Client.Utils.DBUtils.DbType;
 
     /// <summary>
     /// View model for the batch waybill lookup window. It splits pasted waybill numbers into

@@ -19,7 +19,7 @@ namespace W.Client.Utils
             return false;
         }
 
-        public static bool IsNull(T aData, string aMsg)
+        public static bool IsNull<T>(T aData, string aMsg)
         {
             // The cast to object lets the null test compile for any T; for value types it is never
             // true.

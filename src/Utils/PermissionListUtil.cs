@@ -1,11 +1,7 @@
 using W.Client.Models;
-using W.Client.Storages;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using W.Client.SQLite;
-using W.Client.Models.New.Report;
-using W.Client.Models.New;
 
 namespace W.Client.Utils
 {

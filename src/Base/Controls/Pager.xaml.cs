@@ -6,10 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using W.Client.Utils;
-using Tools;
-using W.DataModel.Model;
 using W.Core;
-using W.Client.Logic;
 using Newtonsoft.Json;
 
 namespace W.Client.Base.Controls

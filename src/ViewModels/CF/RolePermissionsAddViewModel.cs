@@ -2,7 +2,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using Newtonsoft.Json;
 using Smith.WPF.HtmlEditor;
-using Smith.WPF.HtmlEditor.Script;
 using Spire.Xls;
 using System;
 using System.Collections.Generic;

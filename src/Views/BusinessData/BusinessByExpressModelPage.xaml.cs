@@ -1,6 +1,4 @@
 using W.Client.ViewModels.Common;
-using W.Java.BLL;
-using W.Model.CF;
 using System.Windows;
 using System.Windows.Controls;
 

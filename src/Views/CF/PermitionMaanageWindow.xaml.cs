@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using W.Client.Model.CF;
 
 namespace W.Client.Views.CF
 {

@@ -11,7 +11,6 @@ using W.Client.Models;
 using W.Client.ViewModels.CF;
 using System.Text.RegularExpressions;
 using System.Windows;
-using LiveCharts;
 using System.Data.SQLite;
 
 namespace W.Client.Views.CF

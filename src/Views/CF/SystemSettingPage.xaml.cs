@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using W.Client.Controls;
 using W.Client.Models;
 
 namespace W.Client.Views.CF

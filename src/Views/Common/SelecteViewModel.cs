@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.Prism.Logging;
 using W.Client.Utils;
 using W.Client.Models;
 using System.Linq;

@@ -1,12 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using W.Client.Model;
-using W.Client.Model.TrackNetwork;
-using W.Client.Services;
 using W.Client.Utils;
-using W.Client.Utils.Http;
 using W.Client.ViewModels.CF;
-using W.Client.ViewModels.ExportChildPanel;
 
 namespace W.Client.Views.Common
 {

@@ -19,7 +19,7 @@ namespace W.Client.Views.Common
             // Items are split on both the ASCII and the full-width semicolon, so either separator
             // in the localized text starts a new numbered line, e.g. "a;b；c" becomes "1.a", "2.b",
             // "3.c".
-            string[] arr = Language.Get("Lang.AppUpdateInfo").Split(new char[] { ';', '；' });
+            string[] arr = Utils.Language.Get("Lang.AppUpdateInfo").Split(new char[] { ';', '；' });
             for (int i = 0; i < arr.Length; i++)
             {
                 tb_update.Text += string.Format("{0}.{1}\r\n", i + 1, arr[i]);

@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using Prism.Ioc;
 using W.Core;
 using W.Client.Utils;
-using W.Client.Services;
-using W.Client.Model;
 using System.Windows.Media.Effects;
 using W.Client.ViewModels.CF;
 

@@ -64,7 +64,7 @@ namespace W.Client.Views.Common
         /// </summary>
         private void btnSendErr_Click(object sender, RoutedEventArgs e)
         {
-            Toast.Show(Language.Get("Lang.ThanksToSendError"));
+            Toast.Show(Utils.Language.Get("Lang.ThanksToSendError"));
         }
     }
 }

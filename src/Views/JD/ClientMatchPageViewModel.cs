@@ -7,6 +7,7 @@ using Microsoft.Practices.Prism.ViewModel;
 using Newtonsoft.Json.Linq;
 using W.Client.Utils;
 using W.Client.Utils.DBUtils;
+using DbType = W.Client.Utils.DBUtils.DbType;
 using System.Windows;
 
 namespace W.Client.Views.JD {
@@ -15,7 +16,7 @@ namespace W.Client.Views.JD {
     /// delete run against the same database as dbType.
     /// </summary>
     class ClientMatchPageViewModel : NotificationObject {
-        private DbType dbType = DbType.ZalveLia;
+        private DbType dbType = DbType.RenvorioPay;
         public DelegateCommand LoadedCommand { get; set; }
         public DelegateCommand DeleteMatchCommand { get; set; }
         public DelegateCommand UnLoadedCommand { get; set; }
@@ -123,7 +124,7 @@ namespace W.Client.Views.JD {
   FROM (select t.*,
                row_number() over(partition by T.Auth_Id,t.name order by T.AUTH_ID desc) rn
           from t_account_kingdee t
-         )  where rn <> '1'", DataColumnUtils.IsSelectedDefaultFalse, DbType.ZalveLia);
+         )  where rn <> '1'", DataColumnUtils.IsSelectedDefaultFalse, DbType.RenvorioPay);
             } catch (Exception) {
 
             }
@@ -134,13 +135,13 @@ namespace W.Client.Views.JD {
             // even when the check passes on other rows.
             if (ValidateSelectData.Validate(DataList)) {
                 if (MessageUtils.ConfirmWithOkCancel("确认删除?")) {
-                    var oracleHelper2 = new OracleHelper2(dbType);
+                    var oracleHelper2 = new OracleHelper(dbType);
                     int count = 0;
                     try {
                         // The id is formatted with the invariant culture so a decimal separator
                         // can never become a comma inside the SQL text; every link sharing that
                         // auth_id is removed.
-                        count = oracleHelper2.ExecuteSql($@"delete from t_account_kingdee where auth_id = {Convert.ToDecimal(Row["AUTH_ID"]).ToString(System.Globalization.CultureInfo.InvariantCulture)} ");
+                        count = oracleHelper2.ExecuteNonQuery($@"delete from t_account_kingdee where auth_id = {Convert.ToDecimal(Row["AUTH_ID"]).ToString(System.Globalization.CultureInfo.InvariantCulture)} ");
                     } catch (Exception e) {
 
                         MessageUtils.ShowText("异常：" + e.Message);

@@ -1,7 +1,6 @@
 namespace W.Client.Views.CF.SystemSetting
 {
     using System.Windows.Controls;
-    using W.Java.BLL;
     
     /// <summary>
     /// ElectronicBalancePage.xaml 的交互逻辑

@@ -1,9 +1,7 @@
 namespace W.Client.Views.CF.SystemSetting
 {
     using System.Windows.Controls;
-    using W.Client.Model;
     using W.Client.ViewModels.Common;
-    using W.Model.CF;
 
     /// <summary>
     /// TextToSpeechPage.xaml 的交互逻辑

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Newtonsoft.Json;
+using W.Client.Utils;
+using Xunit;
+
+namespace W.Client.Tests
+{
+    /// <summary>
+    /// Jobs that go through DataRequest to the backend, here the stand-in server (tests/run.sh starts it).
+    /// </summary>
+    public class ServerTests
+    {
+        // OrganizationListViewModel's list query.
+        private const string OrganizationListSql = @"
+                                select
+	                                o.id,
+	                                o.name,
+	                                o.alias,
+	                                o.type,
+	                                o.address,
+	                                o.contact,
+	                                o.phone,
+                                    o.status,
+	                                o.memo
+                                from
+	                                t_organization o   
+                                   where rownum <= 5000
+                                   order by o.create_date desc                       
+                            ";
+
+        // OrganizationInputViewModel's query of one organization.
+        private const string OrganizationSql = @"
+                            select
+                                o.id,
+	                            o.name,
+	                            o.alias,
+	                            o.type,
+	                            o.address,
+	                            o.contact,
+                                o.status,
+                                o.memo,
+	                            o.phone
+                            from
+	                            t_organization o where o.id = ?";
+
+        [Fact]
+        public void OrganizationIsAddedUpdatedAndDeleted()
+        {
+            DataRequest.Post<int?>("/organization/delete", JsonConvert.SerializeObject(
+                DataRequest.Query(OrganizationListSql).AsEnumerable().Select(r => new Dictionary<string, long> { { "id", Convert.ToInt64(r["ID"]) } })));
+            // In add mode the input dialog's Data holds every column with no value.
+            Dictionary<string, object> empty = DataRequest.QueryDictionary(OrganizationSql, new object[] { null });
+            Assert.Null(empty["ID"]);
+
+            var added = DataRequest.Post<int?>("/organization/add", JsonConvert.SerializeObject(new { name = "深圳分公司", alias = "SZ", type = "2", address = "深圳", contact = "张三", phone = "123", memo = (string)null }));
+            Assert.Equal("success", added.Status);
+            DataTable list = DataRequest.Query(OrganizationListSql, DataColumnUtils.IsSelectedDefaultFalse);
+            Assert.Equal("深圳分公司", list.Rows[0]["NAME"]);
+            Assert.False((bool)list.Rows[0]["IsSelected"]);
+
+            Dictionary<string, object> data = DataRequest.QueryDictionary(OrganizationSql, new object[] { Converter.Convert<int?>(list.Rows[0]["ID"]) });
+            var updated = DataRequest.Post<int?>("/organization/update", JsonConvert.SerializeObject(new
+            {
+                id = Converter.Convert<int?>(data["ID"]), name = "广州分公司", alias = Converter.Convert<string>(data["ALIAS"]), type = Converter.Convert<string>(data["TYPE"]),
+                address = Converter.Convert<string>(data["ADDRESS"]), contact = Converter.Convert<string>(data["CONTACT"]), phone = Converter.Convert<string>(data["PHONE"]),
+                status = Converter.Convert<string>(data["STATUS"]), memo = Converter.Convert<string>(data["MEMO"])
+            }));
+            Assert.Equal("success", updated.Status);
+            Assert.Equal("广州分公司", DataRequest.QueryDictionary(OrganizationSql, new object[] { data["ID"] })["NAME"]);
+
+            var deleted = DataRequest.Post<int?>("/organization/delete", JsonConvert.SerializeObject(new[] { new Dictionary<string, long> { { "id", Convert.ToInt64(data["ID"]) } } }));
+            Assert.Equal("success", deleted.Status);
+            Assert.Equal(0, DataRequest.Query(OrganizationListSql).Rows.Count);
+        }
+
+        [Fact]
+        public void PermissionTreeQueryAndPagedListWork()
+        {
+            DataRequest.Post<int?>("/permition/delete", JsonConvert.SerializeObject(
+                DataRequest.Query("select code from t_permition").AsEnumerable().Select(r => new Dictionary<string, string> { { "id", r["CODE"].ToString() } })), 300000, true);
+            Assert.Equal("success", DataRequest.Post<int?>("/permition/add", JsonConvert.SerializeObject(new { code = "Org", name = "机构", description = "机构管理", pcode = "ROOT" })).Status);
+            Assert.Equal("success", DataRequest.Post<int?>("/permition/add", JsonConvert.SerializeObject(new { code = "OrgAdd", name = "新增机构", description = "新增", pcode = "Org" })).Status);
+
+            // PermitionManagePageViewModel's tree query: describe is an alias Oracle allows.
+            DataTable tree = DataRequest.Query(@"SELECT t.code,
+       t.name,
+       t.description describe,
+       t.pcode parent FROM t_permition t");
+            // Its paged list: the paging RN column is dropped.
+            DataTable page = DataRequest.Query("select * from (select rownum RN, t.* from (SELECT t.* from t_permition t WHERE 1 = 1 and t.name like '%'||?||'%' ORDER BY t.pcode) t) where RN > 0",
+                new object[] { "新增" }, DataColumnUtils.IsSelectedDefaultFalse, true);
+
+            Assert.Equal("新增", tree.Select("CODE = 'OrgAdd'")[0]["DESCRIBE"]);
+            Assert.Equal("Org", tree.Select("CODE = 'OrgAdd'")[0]["PARENT"]);
+            Assert.Equal(1, page.Rows.Count);
+            Assert.Equal("CODE", page.Columns[1].ColumnName.ToUpper() == "CODE" ? "CODE" : page.Columns[0].ColumnName);
+            Assert.False(page.Columns.Contains("RN"));
+        }
+
+        [Fact]
+        public void WaybillNumberRuleRewritesMatchingNumbers()
+        {
+            new W.Client.Utils.DBUtils.OracleHelper(W.Client.Utils.DBUtils.DbType.RenvorioWlms).ExecuteNonQuery("delete from t_config");
+            new W.Client.Utils.DBUtils.OracleHelper(W.Client.Utils.DBUtils.DbType.RenvorioWlms).ExecuteNonQuery("insert into t_config (`key`, value) values ('transfernum.rule', '^JD(\\\\d+)$→$1-CN')");
+
+            Assert.Equal("123-CN", WaybillNumberRule.ReturnNo("JD123"));
+            Assert.Equal("SF123", WaybillNumberRule.ReturnNo("SF123"));
+        }
+
+        [Fact]
+        public void ServerErrorsReachTheCaller()
+        {
+            var result = DataRequest.Post<int?>("/organization/add", JsonConvert.SerializeObject(new { alias = "x" }));
+            Assert.Equal("error", result.Status);
+            Assert.False(string.IsNullOrEmpty(result.Message));
+
+            var ex = Assert.ThrowsAny<Exception>(() => DataRequest.Query("select * from t_no_such_table"));
+            Assert.Contains("t_no_such_table", ex.Message, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+}

@@ -9,11 +9,15 @@ namespace W.Client
     public partial class BatchQueryWaybillNumWindow : Window
     {
         /// <summary>
-        /// Lookup results go in the DataGrid dg; this constructor only builds the XAML tree.
+        /// Lookup results go in the DataGrid dg; the view model is set here because its class is
+        /// internal, and its Loaded/UnLoaded commands follow the window's events.
         /// </summary>
         public BatchQueryWaybillNumWindow()
         {
             InitializeComponent();
+            DataContext = new BatchQueryWaybillNumWindowViewModel();
+            Loaded += (s, e) => ((BatchQueryWaybillNumWindowViewModel)DataContext).LoadedCommand.Execute(null);
+            Unloaded += (s, e) => ((BatchQueryWaybillNumWindowViewModel)DataContext).UnLoadedCommand.Execute(null);
         }
     }
 }

@@ -101,6 +101,24 @@ namespace W.Client.Tests
         }
 
         [Fact]
+        public void OrderBatchEditSetsTheChosenFieldOnOrdersMatchedByTheChosenNumber()
+        {
+            var wlms = new W.Client.Utils.DBUtils.OracleHelper(W.Client.Utils.DBUtils.DbType.RenvorioWlms);
+            wlms.ExecuteNonQuery("delete from t_sendout_order");
+            wlms.ExecuteNonQuery("insert into t_sendout_order (waybill_num, transport_num, pieces) values ('W1', 'T1', 1)");
+
+            // OrderUpdateBatchViewModel's payload: a transfer number (NumberType 1) and the pieces field (Field 1).
+            var pieces = DataRequest.Post<string>("/wlms/sendout/edit", JsonConvert.SerializeObject(new { Number = "T1", Value = (int?)5, NumberType = 1, Field = 1 }));
+            var memo = DataRequest.Post<string>("/wlms/sendout/edit", JsonConvert.SerializeObject(new { Number = "W1", Value = "加急", NumberType = 0, Field = 7 }));
+            var unknown = DataRequest.Post<string>("/wlms/sendout/edit", JsonConvert.SerializeObject(new { Number = "W9", Value = "x", NumberType = 0, Field = 7 }));
+
+            DataTable order = DataRequest.Query("select pieces, memo from t_sendout_order where waybill_num = ?", new object[] { "W1" }, null);
+            Assert.Equal(new[] { "success", "success", "error" }, new[] { pieces.Status, memo.Status, unknown.Status });
+            Assert.Equal(5m, order.Rows[0]["PIECES"]);
+            Assert.Equal("加急", order.Rows[0]["MEMO"]);
+        }
+
+        [Fact]
         public void WaybillNumberRuleRewritesMatchingNumbers()
         {
             new W.Client.Utils.DBUtils.OracleHelper(W.Client.Utils.DBUtils.DbType.RenvorioWlms).ExecuteNonQuery("delete from t_config");

@@ -204,37 +204,37 @@ namespace W.Client.ViewModels.Common
 
                         if (this.Field == 1)
                         {
-                            // Only field 1 sends a nullable int; every other field sends a string,
-                            // so Value carries a JSON number or null here and text elsewhere.
-                            p = new { Number = item.ToString().Trim(), Value = this.Value1 };
+                            // Each post is {Number, Value, NumberType, Field}. Only field 1 sends a
+                            // nullable int, so Value is a JSON number or null here, text elsewhere.
+                            p = new { Number = item.ToString().Trim(), Value = this.Value1, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 2)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value2 };
+                            p = new { Number = item.ToString().Trim(), Value = this.Value2, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 3)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value3 };
+                            p = new { Number = item.ToString().Trim(), Value = this.Value3, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 4)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value4 };
+                            p = new { Number = item.ToString().Trim(), Value = this.Value4, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 5)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value5 };
+                            p = new { Number = item.ToString().Trim(), Value = this.Value5, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 6)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value6 };
+                            p = new { Number = item.ToString().Trim(), Value = this.Value6, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 7)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value7 };
+                            p = new { Number = item.ToString().Trim(), Value = this.Value7, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 8)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value8 };
+                            p = new { Number = item.ToString().Trim(), Value = this.Value8, NumberType = this.NumberType, Field = this.Field };
                         }
 
                         string m_json = Newtonsoft.Json.JsonConvert.SerializeObject(p);

@@ -14,6 +14,7 @@ namespace W.Client.Views.CF
         public OrganizationInputWindow()
         {
             InitializeComponent();
+            Loaded += (s, e) => ((W.Client.ViewModels.CF.OrganizationInputViewModel)DataContext).QueryCommand.Execute(null);
         }
     }
 }

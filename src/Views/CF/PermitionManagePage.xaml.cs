@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using W.Client.Model.CF;
 
 namespace W.Client.Views.CF
 {
@@ -16,6 +15,9 @@ namespace W.Client.Views.CF
         public PermitionManagePage()
         {
             InitializeComponent();
+            DataContext = new PermitionManagePageViewModel();
+            Loaded += (s, e) => ((PermitionManagePageViewModel)DataContext).LoadedCommand.Execute(null);
+            Unloaded += (s, e) => ((PermitionManagePageViewModel)DataContext).UnLoadedCommand.Execute(null);
 
        
         }

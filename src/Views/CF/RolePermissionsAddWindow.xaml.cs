@@ -14,6 +14,7 @@ namespace W.Client.Views.CF
         public RolePermissionsAddWindow()
         {
             InitializeComponent();
+            Loaded += (s, e) => ((W.Client.ViewModels.CF.RolePermissionsAddViewModel)DataContext).QueryCommand.Execute(null);
         }
     }
 }

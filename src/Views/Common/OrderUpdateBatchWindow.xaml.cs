@@ -8,7 +8,7 @@ namespace W.Client.Views.Common
     public partial class OrderUpdateBatchWindow : Window
     {
         /// <summary>
-        /// Loads the XAML layout, an empty Grid; no DataContext is set here.
+        /// Loads the XAML layout; the XAML creates the OrderUpdateBatchViewModel DataContext.
         /// </summary>
         public OrderUpdateBatchWindow()
         {

@@ -10,11 +10,14 @@ namespace W.Client.Views.Common
     public partial class SelecteWindow : Window
     {
         /// <summary>
-        /// Loads the XAML layout; this constructor assigns no DataContext.
+        /// Loads the XAML layout; the XAML creates the SelecteViewModel DataContext.
         /// </summary>
         public SelecteWindow()
         {
             InitializeComponent();
+            Loaded += (s, e) => ((SelecteViewModel)DataContext).LoadedCommand.Execute(null);
+            // The grid already has its own check-box column for IsSelected.
+            dg.AutoGeneratingColumn += (s, e) => e.Cancel = e.PropertyName == "IsSelected";
         }
     }
 }

@@ -11,6 +11,11 @@ namespace W.Client.Views.JD
         public ClientMatchPage()
         {
             InitializeComponent();
+            DataContext = new ClientMatchPageViewModel();
+            Loaded += (s, e) => ((ClientMatchPageViewModel)DataContext).LoadedCommand.Execute(null);
+            Unloaded += (s, e) => ((ClientMatchPageViewModel)DataContext).UnLoadedCommand.Execute(null);
+            // The grid already has its own check-box column for IsSelected.
+            dg.AutoGeneratingColumn += (s, e) => e.Cancel = e.PropertyName == "IsSelected";
         }
     }
 }

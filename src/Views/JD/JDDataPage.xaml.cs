@@ -11,6 +11,9 @@ namespace W.Client.Views.JD
         public JDDataPage()
         {
             InitializeComponent();
+            DataContext = new JDDataPageViewModel();
+            Loaded += (s, e) => ((JDDataPageViewModel)DataContext).LoadedCommand.Execute(null);
+            Unloaded += (s, e) => ((JDDataPageViewModel)DataContext).UnLoadedCommand.Execute(null);
         }
     }
 }

@@ -11,6 +11,9 @@ namespace W.Client.Views.JD
         public JDPageMatchWindow()
         {
             InitializeComponent();
+            // ClientMatchPageViewModel casts DataContext right after construction to set OperType.
+            DataContext = new JDPageMatchWindowViewModel();
+            Loaded += (s, e) => ((JDPageMatchWindowViewModel)DataContext).LoadedCommand.Execute(null);
         }
     }
 }

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Newtonsoft.Json;
+using W.Client.Models;
 using W.Client.Utils;
+using W.Client.ViewModels.Common;
 using Xunit;
 
 namespace W.Client.Tests
@@ -116,6 +118,26 @@ namespace W.Client.Tests
             Assert.Equal(new[] { "success", "success", "error" }, new[] { pieces.Status, memo.Status, unknown.Status });
             Assert.Equal(5m, order.Rows[0]["PIECES"]);
             Assert.Equal("加急", order.Rows[0]["MEMO"]);
+        }
+
+        [Fact]
+        public void SignInFillsTheUsersPermissionsAndAWrongPasswordLeavesThemEmpty()
+        {
+            var wlms = new W.Client.Utils.DBUtils.OracleHelper(W.Client.Utils.DBUtils.DbType.RenvorioWlms);
+            wlms.ExecuteNonQuery("delete from t_user");
+            wlms.ExecuteNonQuery("delete from t_role");
+            wlms.ExecuteNonQuery("insert into t_role (id, name, permission) values (1, '管理员', 'OrganizationManagementAdd,ReportDictionaryManagementAdd')");
+            wlms.ExecuteNonQuery("insert into t_user (account, password, name, role_id) values ('admin', 'secret', '管理员', 1)");
+            var login = new LoginViewModel { Account = "admin", Password = "secret" };
+
+            Assert.Null(login.Login());
+            Assert.Equal("管理员", Environmental.Name);
+            Assert.True(UserPermition.HasPermition("OrganizationManagementAdd"));
+            Assert.False(UserPermition.HasPermition("OrganizationManagementDelete"));
+
+            login.Password = "wrong";
+            Assert.NotNull(login.Login());
+            Assert.False(UserPermition.HasPermition("OrganizationManagementAdd"));
         }
 
         [Fact]

@@ -98,7 +98,7 @@ namespace W.Client.Tests
             Assert.Equal("新增", tree.Select("CODE = 'OrgAdd'")[0]["DESCRIBE"]);
             Assert.Equal("Org", tree.Select("CODE = 'OrgAdd'")[0]["PARENT"]);
             Assert.Equal(1, page.Rows.Count);
-            Assert.Equal("CODE", page.Columns[1].ColumnName.ToUpper() == "CODE" ? "CODE" : page.Columns[0].ColumnName);
+            Assert.Equal("OrgAdd", page.Rows[0]["CODE"]);
             Assert.False(page.Columns.Contains("RN"));
         }
 

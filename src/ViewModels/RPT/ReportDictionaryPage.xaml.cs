@@ -10,6 +10,7 @@ namespace W.Client.ViewModels.RPT
         public ReportDictionaryPage()
         {
             InitializeComponent();
+            Loaded += (s, e) => ((ReportDictionaryViewModel)DataContext).QueryCommand.Execute(null);
             grid.SelectionChanged += (s, e) => ((ReportDictionaryViewModel)DataContext).SelectedCommand.Execute(null);
         }
     }

@@ -34,7 +34,9 @@ namespace Oracle.ManagedDataAccess.Client
         /// <summary>
         /// Puts backticks round each word of ReservedInMariaDb that stands outside string literals,
         /// quoted identifiers and comments, in a statement that starts with SELECT, WITH, INSERT,
-        /// UPDATE, DELETE or MERGE (an opening parenthesis may come first).
+        /// UPDATE, DELETE or MERGE (an opening parenthesis may come first). A ? there followed by a
+        /// word ("t.pcode=?and") gets a space after it: Oracle takes every ? as a positional
+        /// placeholder, MySqlConnector would read "?and" as a named parameter.
         /// </summary>
         public static string QuoteReservedWords(string sql)
         {
@@ -61,6 +63,12 @@ namespace Oracle.ManagedDataAccess.Client
                 {
                     end = sql.IndexOf("*/", i + 2, StringComparison.Ordinal);
                     end = end < 0 ? sql.Length : end + 2;
+                }
+                else if (c == '?' && i + 1 < sql.Length && IsWordPart(sql[i + 1]))
+                {
+                    result.Append("? ");
+                    i++;
+                    continue;
                 }
                 else if (IsWordStart(c))
                 {

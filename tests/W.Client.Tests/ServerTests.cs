@@ -91,9 +91,10 @@ namespace W.Client.Tests
        t.name,
        t.description describe,
        t.pcode parent FROM t_permition t");
-            // Its paged list: the paging RN column is dropped.
-            DataTable page = DataRequest.Query("select * from (select rownum RN, t.* from (SELECT t.* from t_permition t WHERE 1 = 1 and t.name like '%'||?||'%' ORDER BY t.pcode) t) where RN > 0",
-                new object[] { "新增" }, DataColumnUtils.IsSelectedDefaultFalse, true);
+            // Its paged list filtered by parent code, as Query and GetPageSql build it: the paging
+            // RN column is dropped.
+            DataTable page = DataRequest.Query("SELECT * FROM ( select rownum rn, mt.* from (SELECT t.* from t_permition t WHERE 1 = 1  and t.pcode=?and rownum <= 500  ORDER BY t.pcode) mt where rownum <= 1000 ) where rn > 0",
+                new object[] { "Org" }, DataColumnUtils.IsSelectedDefaultFalse, true);
 
             Assert.Equal("新增", tree.Select("CODE = 'OrgAdd'")[0]["DESCRIBE"]);
             Assert.Equal("Org", tree.Select("CODE = 'OrgAdd'")[0]["PARENT"]);

@@ -81,7 +81,7 @@ namespace W.Client.Utils
             {
                 Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
                 saveFileDialog.FileName = fileName;
-                saveFileDialog.Filter = ext;
+                saveFileDialog.Filter = "*" + ext + "|*" + ext;
                 saveFileDialog.AddExtension = true;
                 saveFileDialog.RestoreDirectory = true;
                 if (saveFileDialog.ShowDialog() == true)

@@ -35,10 +35,10 @@ namespace W.Client.ViewModels.CF
 		}
 
 		/// <summary>
-		/// Data starts as an empty dictionary, so saving before any load throws
-		/// KeyNotFoundException on "NAME", which the catch shows as a message.
+		/// Data starts with the NAME and DESCRIPTION keys that the window binds and Add reads, so a
+		/// new role (no Id, nothing loaded) saves with either left empty.
 		/// </summary>
-		Dictionary<string, object> _data = new Dictionary<string, object>();
+		Dictionary<string, object> _data = new Dictionary<string, object> { { "NAME", null }, { "DESCRIPTION", null } };
 		public Dictionary<string, object> Data
 		{
 			get { return _data; }

@@ -1,6 +1,6 @@
 #!/bin/bash
-# Stops what start.sh started: the stand-in backend server and the MariaDB stand-in database,
-# each by its pid file. Quiet when there is nothing to stop.
+# Stops what start.sh started: the stand-in backend server, the SQL Server stand-in and the
+# MariaDB stand-in database, each by its pid file. Quiet when there is nothing to stop.
 DIR="$(cd "$(dirname "$0")" && pwd)"
 
 stop_pid()
@@ -23,5 +23,6 @@ stop_pid()
 }
 
 stop_pid "$DIR/Server/run/server.pid"
+stop_pid "$DIR/SqlServer/run/sqlserver.pid"
 stop_pid "$DIR/db/data/mariadbd.pid"
 exit 0

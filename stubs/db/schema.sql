@@ -5,13 +5,20 @@
 -- idempotent (IF NOT EXISTS / OR REPLACE). Remove stubs/db/data to rebuild from scratch.
 --
 -- Databases: jnetwlms (the backend's own, behind stubs/Server), jnettms and jnetfba (read across
--- schemas by Rpt), pay (Pay) and rpt (where Rpt connections land; its SQL names other schemas).
+-- schemas by Rpt), pay (Pay) and rpt (where Rpt connections land; its SQL names other schemas);
+-- dwms, dwmsvova and jnetmi, empty, for the report dictionary's connections of those names; and
+-- kingdee and kingdee_external, the Kingdee SQL Server databases behind stubs/SqlServer.
 
 CREATE DATABASE IF NOT EXISTS jnetwlms CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 CREATE DATABASE IF NOT EXISTS jnettms CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 CREATE DATABASE IF NOT EXISTS jnetfba CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 CREATE DATABASE IF NOT EXISTS pay CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 CREATE DATABASE IF NOT EXISTS rpt CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
+CREATE DATABASE IF NOT EXISTS dwms CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
+CREATE DATABASE IF NOT EXISTS dwmsvova CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
+CREATE DATABASE IF NOT EXISTS jnetmi CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
+CREATE DATABASE IF NOT EXISTS kingdee CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
+CREATE DATABASE IF NOT EXISTS kingdee_external CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 
 -- ---------------------------------------------------------------------------------------------
 -- jnetwlms: organizations, roles, permissions, users, settings, clients, depots, orders
@@ -225,3 +232,50 @@ RETURN jnetwlms.to_date(p_text, p_format);
 CREATE OR REPLACE FUNCTION rpt.to_date(p_text VARCHAR(100), p_format VARCHAR(100))
 RETURNS DATETIME DETERMINISTIC
 RETURN jnetwlms.to_date(p_text, p_format);
+
+-- ---------------------------------------------------------------------------------------------
+-- kingdee and kingdee_external (through stubs/SqlServer, not in Oracle mode): vouchers
+-- (JDDataPage) and the customers that the manual match looks up by FName (JDPageMatchWindow)
+-- ---------------------------------------------------------------------------------------------
+
+CREATE TABLE IF NOT EXISTS kingdee.t_Voucher
+(
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    FDate DATETIME NOT NULL,
+    FYear INT,
+    FPeriod INT,
+    FNumber INT,
+    FExplanation VARCHAR(500),
+    FDebitTotal DECIMAL(18, 2),
+    FCreditTotal DECIMAL(18, 2),
+    FPreparer VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS kingdee.T_item
+(
+    FItemID INT AUTO_INCREMENT PRIMARY KEY,
+    FItemClassID INT,
+    FNumber VARCHAR(100) NOT NULL,
+    FName VARCHAR(255) NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS kingdee_external.t_Voucher
+(
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    FDate DATETIME NOT NULL,
+    FYear INT,
+    FPeriod INT,
+    FNumber INT,
+    FExplanation VARCHAR(500),
+    FDebitTotal DECIMAL(18, 2),
+    FCreditTotal DECIMAL(18, 2),
+    FPreparer VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS kingdee_external.T_item
+(
+    FItemID INT AUTO_INCREMENT PRIMARY KEY,
+    FItemClassID INT,
+    FNumber VARCHAR(100) NOT NULL,
+    FName VARCHAR(255) NOT NULL
+);

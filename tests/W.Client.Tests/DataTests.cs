@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
 using W.Client.Utils;
 using W.Client.Utils.DBUtils;
@@ -57,16 +58,42 @@ namespace W.Client.Tests
         }
 
         [Fact]
-        public void ManualMatchInsertsThroughOracleHelper()
+        public void ManualMatchLinksTheKingdeeCustomerFoundByNameToThePayAccount()
         {
+            Exec(DbType.Kindee, "delete from T_item");
+            Exec(DbType.Kindee, "insert into T_item (FItemID, FNumber, FName) values (100, 'K7', '王五''s 公司'), (101, 'K8', '赵六公司')");
             Exec(DbType.RenvorioPay, "delete from t_account_kingdee");
+
+            // JDPageMatchWindowViewModel's Kingdee lookup, on the SQL Server stand-in, then its insert.
+            var kd_rows = DataQuery.Query("select * from T_item where FName = '" + "王五's 公司".Replace("'", "''") + "'", DbType.Kindee);
             int count = new OracleHelper(DbType.RenvorioPay).ExecuteNonQuery(string.Format("INSERT INTO  T_ACCOUNT_KINGDEE (AUTH_ID, ACCOUNT, NAME, FITEMID, FNUMBER , FNAME, CREATE_USER, CREATE_DATE) VALUES ({0},'{1}','{2}','{3}','{4}','{5}','Hand Match - - ',to_date('{6}','yyyy-mm-dd hh24:mi:ss') )",
-                7, "a7", "王五", "100", "K7", "王五公司", "2026-12-13 08:09:10"));
+                7, "a7", "王五", kd_rows.Rows[0]["FITEMID"].ToString().Replace("'", "''"),
+                kd_rows.Rows[0]["FNUMBER"].ToString().Replace("'", "''"), kd_rows.Rows[0]["FNAME"].ToString().Replace(",", "").Replace("\r\n", "").Replace("'", "''"), "2026-12-13 08:09:10"));
 
             DataTable rows = DataQuery.Query("select * from T_ACCOUNT_KINGDEE where auth_id = '7' ", DbType.RenvorioPay);
 
+            Assert.Equal(1, kd_rows.Rows.Count);
             Assert.Equal(1, count);
+            Assert.Equal("100", rows.Rows[0]["FITEMID"].ToString());
+            Assert.Equal("王五's 公司", rows.Rows[0]["FNAME"]);
             Assert.Equal(new DateTime(2026, 12, 13, 8, 9, 10), rows.Rows[0]["CREATE_DATE"]);
+        }
+
+        [Fact]
+        public void VoucherPageListsTheNewestHundredByDate()
+        {
+            Exec(DbType.Kindee, "delete from t_Voucher");
+            Exec(DbType.Kindee, "insert into t_Voucher (FDate, FNumber, FExplanation) values "
+                + string.Join(",", Enumerable.Range(1, 105).Select(i => $"('{new DateTime(2026, 1, 1).AddDays(i):yyyy-MM-dd}', {i}, '凭证{i}')")));
+
+            // JDDataPageViewModel's Query: its BaseSql with no filter and its ORDER BY.
+            string sql = string.Format(@"
+                       select top 100 * from t_Voucher  
+                         WHERE 1 = 1 {0} {1}
+                            ", "", @" order by FDate desc ");
+            DataTable list = DataQuery.Query(sql, new object[0], DataColumnUtils.IsSelectedDefaultFalse, true, DbType.Kindee);
+
+            Assert.Equal(Enumerable.Range(6, 100).Reverse(), list.AsEnumerable().Select(r => Convert.ToInt32(r["FNumber"])));
         }
 
         [Fact]
@@ -74,6 +101,7 @@ namespace W.Client.Tests
         {
             Assert.ThrowsAny<Exception>(() => DataQuery.Query("select * from t_no_such_table", DbType.RenvorioPay));
             Assert.ThrowsAny<Exception>(() => DataQuery.Query("select 1", DbTypeHelper.GetDbType("NoSuchDb")));
+            Assert.Contains("t_no_such_table", Assert.Throws<SqlException>(() => DataQuery.Query("select * from t_no_such_table", DbType.Kindee)).Message);
         }
 
         [Fact]

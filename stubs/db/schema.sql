@@ -259,23 +259,5 @@ CREATE TABLE IF NOT EXISTS kingdee.T_item
     FName VARCHAR(255) NOT NULL
 );
 
-CREATE TABLE IF NOT EXISTS kingdee_external.t_Voucher
-(
-    ID INT AUTO_INCREMENT PRIMARY KEY,
-    FDate DATETIME NOT NULL,
-    FYear INT,
-    FPeriod INT,
-    FNumber INT,
-    FExplanation VARCHAR(500),
-    FDebitTotal DECIMAL(18, 2),
-    FCreditTotal DECIMAL(18, 2),
-    FPreparer VARCHAR(100)
-);
-
-CREATE TABLE IF NOT EXISTS kingdee_external.T_item
-(
-    FItemID INT AUTO_INCREMENT PRIMARY KEY,
-    FItemClassID INT,
-    FNumber VARCHAR(100) NOT NULL,
-    FName VARCHAR(255) NOT NULL
-);
+CREATE TABLE IF NOT EXISTS kingdee_external.t_Voucher LIKE kingdee.t_Voucher;
+CREATE TABLE IF NOT EXISTS kingdee_external.T_item LIKE kingdee.T_item;

@@ -6,7 +6,7 @@ namespace W.Client.Utils
     public class ConstantCache
     {
         /// <summary>
-        /// Reads the whole stored dictionary, adds one entry and writes it all back.
+        /// Reads the whole stored dictionary, sets one entry and writes it all back.
         /// </summary>
         public static bool Save(string key, object value)
         {
@@ -17,9 +17,7 @@ namespace W.Client.Utils
                 {
                     appDictionary = new AppDictionary();
                 }
-                // Dictionary Add throws on a key that already exists, so saving the same key twice
-                // returns false and the stored value stays unchanged.
-                appDictionary.Setting.Add(key, value);
+                appDictionary.Setting[key] = value;
                 SerializeUtils.Serialize(appDictionary);
                 return true;
             }

@@ -1,4 +1,6 @@
+using System;
 using System.Management;
+using System.Net;
 using System.Web;
 using System.Text.RegularExpressions;
 
@@ -13,8 +15,8 @@ namespace W.Client.Utils
         public static string GetMediaAccessControlAddress()
         {
             string mac = "";
-            ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            ManagementObjectCollection moc = mc.GetInstances();
+            using (ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration"))
+            using (ManagementObjectCollection moc = mc.GetInstances())
             foreach (ManagementObject mo in moc)
             {
                 if ((bool)mo["IPEnabled"] == true)
@@ -31,12 +33,11 @@ namespace W.Client.Utils
         /// <returns></returns>
         public static string GetIP()
         {
-            // Needs an ASP.NET request context; with no current HttpContext this throws a
-            // NullReferenceException.
-            string result = HttpContext.Current.Request.UserHostAddress;
+            // Outside an ASP.NET request, as in this client, the address is this machine's own.
+            string result = HttpContext.Current?.Request.UserHostAddress;
             if (string.IsNullOrEmpty(result))
             {
-                result = HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
+                result = HttpContext.Current?.Request.ServerVariables["REMOTE_ADDR"] ?? Array.Find(Dns.GetHostAddresses(Dns.GetHostName()), a => IsIP(a.ToString()))?.ToString();
             }
             if (!string.IsNullOrEmpty(result) && IsIP(result))
             {

@@ -6,11 +6,17 @@ namespace W.Client.Utils
     public class Interval
     {
         public Handle handle;
-        public double time;
+        private DispatcherTimer timer;
+        private double _time;
+        public double time
+        {
+            get { return _time; }
+            set { _time = value; timer.Interval = TimeSpan.FromSeconds(value); }
+        }
 
         /// <summary>
-        /// The timer starts inside the constructor, before an object initializer can set time, so
-        /// the interval is always zero seconds.
+        /// The timer starts inside the constructor; setting time, in an object initializer or
+        /// later, restarts it with that interval.
         /// </summary>
         public Interval()
         {
@@ -19,7 +25,7 @@ namespace W.Client.Utils
 
         private void StartCloseTimer()
         {
-            var timer = new DispatcherTimer();
+            timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(time);
             timer.Tick += TimerTick;
             timer.Start();

@@ -86,8 +86,7 @@ namespace W.Client.Utils
                 saveFileDialog.RestoreDirectory = true;
                 if (saveFileDialog.ShowDialog() == true)
                 {
-                    // AppendText adds to an existing file instead of replacing it.
-                    StreamWriter writer1 = File.AppendText(saveFileDialog.FileName);
+                    StreamWriter writer1 = File.CreateText(saveFileDialog.FileName);
                     writer1.Write(msg);
                     writer1.Flush();
                     writer1.Close();

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using System.Media;
+using System.Windows.Media;
 using System.Net;
 using System.Web;
 
@@ -8,6 +8,7 @@ namespace W.Client.Utils
 {
     public class TencentReader
     {
+        private static MediaPlayer read;
         /// <summary>
         /// 读
         /// </summary>
@@ -28,6 +29,7 @@ namespace W.Client.Utils
             {
                 return file;
             }
+            Directory.CreateDirectory(filePath);
 
             string url = string.Format("https://fanyi.qq.com/api/tts?platform=PC_Website&lang=zh&text={0}", HttpUtility.UrlEncode(word));
             HttpWebRequest httpWebRequest = WebRequest.Create(url) as HttpWebRequest;
@@ -52,7 +54,9 @@ namespace W.Client.Utils
             }
             catch (Exception)
             {
-                return "";
+                stream?.Close();
+                File.Delete(file);
+                throw;
             }
             finally
             {
@@ -65,7 +69,8 @@ namespace W.Client.Utils
         /// </summary>
         public static void ReadMpeg(string filePath)
         {
-            SoundPlayer read = new SoundPlayer(filePath);
+            read = new MediaPlayer();
+            read.Open(new Uri(filePath));
             read.Play();
         }
     }

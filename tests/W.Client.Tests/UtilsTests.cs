@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
+using System.Windows.Threading;
 using Export;
+using W.Client.Base.CommonUtils;
 using W.Client.Utils;
 using W.Client.Views.JD;
 using Xunit;
@@ -73,13 +76,39 @@ namespace W.Client.Tests
         }
 
         [Fact]
-        public void ConstantCacheKeepsTheFirstValueOfAKeySavedTwice()
+        public void ConstantCacheKeepsTheLatestValueOfAKeySavedTwice()
         {
             string key = "Test" + Guid.NewGuid();
             Assert.True(ConstantCache.Save(key, true));
-            Assert.False(ConstantCache.Save(key, false));
-            Assert.Equal(true, ConstantCache.Get(key));
+            Assert.True(ConstantCache.Save(key, false));
+            Assert.Equal(false, ConstantCache.Get(key));
             Assert.Null(ConstantCache.Get("Missing" + key));
+        }
+
+        [Fact]
+        public void AmountWordsPutTenThousandAndHundredMillionInPlaceAndSayInnerZeros()
+        {
+            Assert.Equal("壹仟零壹", AmountToZh_CN.GetUpperDigits("1001"));
+            Assert.Equal("壹拾万零壹佰", AmountToZh_CN.GetUpperDigits("100100"));
+            Assert.Equal("壹佰贰拾叁万肆仟伍佰陆拾柒", AmountToZh_CN.GetUpperDigits("1234567"));
+            Assert.Equal("壹亿贰仟万", AmountToZh_CN.GetUpperDigits("120000000"));
+            Assert.Equal("壹拾亿零壹仟", AmountToZh_CN.GetUpperDigits("1000001000"));
+        }
+
+        [Fact]
+        public void IntervalWaitsTheTimeSetInItsInitializer()
+        {
+            var frame = new DispatcherFrame();
+            var watch = Stopwatch.StartNew();
+            new Interval { time = 0.3, handle = () => frame.Continue = false };
+            Dispatcher.PushFrame(frame);
+            Assert.True(watch.ElapsedMilliseconds >= 250);
+        }
+
+        [Fact]
+        public void LocalIpIsAnIpv4AddressOutsideAWebRequest()
+        {
+            Assert.True(GetLocalPCInfo.IsIP(GetLocalPCInfo.GetIP()));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Text;
 
@@ -11,14 +12,15 @@ namespace W.Client.Base.CommonUtils
             for (int i = 0; i < digits.Length; i++)
             {
                 char n = digits[i];
-                if ((n != '0') || ((digits.Length == 1) || ((((i - 1) >= 0) && (digits[i - 1] != '0')) && (((i + 1) < digits.Length) && (digits[i + 1] != '0')))))
+                int num2 = (digits.Length - i) - 1;
+                bool group = digits.Substring(Math.Max(0, i - 3), Math.Min(4, i + 1)).Trim('0').Length > 0;
+                if ((n != '0') || ((digits.Length == 1) || ((((i + 1) < digits.Length) && (digits[i + 1] != '0')) && (((num2 % 4) != 0) || !group))))
                 {
                     builder.Append(GetUpperDigit(n));
                 }
                 if (n != '0')
                 {
-                    int num2 = (digits.Length - i) - 1;
-                    switch ((num2 % 6))
+                    switch ((num2 % 4))
                     {
                         case 1:
                             builder.Append("拾");
@@ -31,15 +33,11 @@ namespace W.Client.Base.CommonUtils
                         case 3:
                             builder.Append("仟");
                             break;
-
-                        case 4:
-                            builder.Append("万");
-                            break;
-
-                        case 5:
-                            builder.Append("亿");
-                            break;
                     }
+                }
+                if (((num2 % 4) == 0) && (num2 > 0) && group)
+                {
+                    builder.Append(((num2 % 8) == 4) ? "万" : "亿");
                 }
             }
             return builder.ToString();

@@ -11,6 +11,7 @@ namespace W.Client.Base.CommonUtils
         {
             FileStream outputStream = null;
             Stream ftpStream = null;
+            FtpWebResponse response = null;
             FtpWebRequest request;
             try
             {
@@ -22,7 +23,7 @@ namespace W.Client.Base.CommonUtils
                 request.Credentials = new NetworkCredential(ftpUser, ftpPwd);
                 //40秒超时
                 request.Timeout = 40000;
-                FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+                response = (FtpWebResponse)request.GetResponse();
                 ftpStream = response.GetResponseStream();
                 long cl = response.ContentLength;
                 int bufferSize = 2048;
@@ -48,6 +49,8 @@ namespace W.Client.Base.CommonUtils
                 {
                     outputStream.Close();
                 }
+                ftpStream?.Close();
+                response?.Close();
             }
         }
     }

@@ -34,7 +34,7 @@ namespace W.Client.Base.CommonUtils
             return input.ParseStringToType(e => { return Convert.ToSingle(input); }, defaultvalue);
         }
 
-        public static float ParseByDefault(this string input, short defaultvalue)
+        public static short ParseByDefault(this string input, short defaultvalue)
         {
             return input.ParseStringToType(e => { return Convert.ToInt16(input); }, defaultvalue);
         }

@@ -14,6 +14,8 @@ namespace W.Client.Base.CommonUtils
                 g.CopyFromScreen(new System.Drawing.Point(0, 0), new System.Drawing.Point(0, 0), new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height));
                 g.ReleaseHdc(g.GetHdc());
                 img.Save(aSavePath);
+                g.Dispose();
+                img.Dispose();
                 if (System.IO.File.Exists(aSavePath))
                 {
                     return true;

@@ -23,7 +23,7 @@ namespace W.Client.Base.CommonUtils
 
                 //创建序列化的实例 
                 MemoryStream ms = new MemoryStream();
-                XmlTextWriter xmlWriter = new XmlTextWriter(ms, Encoding.UTF8);
+                XmlTextWriter xmlWriter = new XmlTextWriter(ms, new UTF8Encoding(false));
                 xmlSerializer.Serialize(xmlWriter, serialObject);
                 //序列化对象 
                 xmlWriter.Close();

@@ -289,7 +289,7 @@ namespace W.Client.Base.Controls
             try
             {
                 // Keeps only rows whose IsSelected column is true. If the column is missing, an
-                // ArgumentException is thrown and caught below.
+                // ArgumentException is thrown and shown below.
                 if (DataTable == null) return;
 
                 if (DataTable.Rows.Equals(0))
@@ -299,7 +299,7 @@ namespace W.Client.Base.Controls
                 // Rows are collected with ToList first, because removing from DataTable.Rows while
                 // enumerating it would throw. bool.Parse accepts only "True" or "False", ignoring
                 // case. Any other value, such as "" from DBNull, throws before any row is removed,
-                // and the exception is only logged.
+                // and the exception is shown.
                 foreach (DataRow removeRow in removeRows)
                 {
                     DataTable.Rows.Remove(removeRow);
@@ -307,7 +307,7 @@ namespace W.Client.Base.Controls
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex);
+                MessageUtils.Show(ex.Message);
             }
         }
         /// <summary>
@@ -325,7 +325,7 @@ namespace W.Client.Base.Controls
                 List<DataRow> removeRows = DataTable.AsEnumerable().Where(i => bool.Parse(i["IsSelected"].ToString())).ToList();
 
                 // Removes the rows whose IsSelected is true. The same parsing rule applies, so one
-                // unparsable value leaves the table unchanged.
+                // unparsable value leaves the table unchanged and is shown.
                 foreach (DataRow removeRow in removeRows)
                 {
                     DataTable.Rows.Remove(removeRow);
@@ -333,7 +333,7 @@ namespace W.Client.Base.Controls
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex);
+                MessageUtils.Show(ex.Message);
             }
         }
 
@@ -362,9 +362,8 @@ namespace W.Client.Base.Controls
             }
             catch (Exception)
             {
-                // Errors from the fallback are only written to the console, so when both exporters
-                // fail the user sees nothing.
-                try { ExportAnotherUtils.ToExcelNPOI(DataGrid, W.Client.Utils.Language.Get("Lang.ExportData")); } catch (Exception exex) { Console.WriteLine(exex); }
+                // An error from the fallback is shown, so the user knows no file was written.
+                try { ExportAnotherUtils.ToExcelNPOI(DataGrid, W.Client.Utils.Language.Get("Lang.ExportData")); } catch (Exception exex) { MessageUtils.Show(exex.Message); }
                 
             }
         }

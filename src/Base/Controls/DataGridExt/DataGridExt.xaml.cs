@@ -192,17 +192,22 @@ namespace W.Client.Base.Controls.DataGridExt
         public DataGridExt()
         {
             InitializeComponent();
-            if (!DataSql.Equals("") && !ColumnNames.Equals("") && !ColumnTexts.Equals(""))
+            // Markup sets DataSql, ColumnNames and ColumnTexts after the constructor, so the grid
+            // is built when it is first loaded.
+            Loaded += (s, e) =>
             {
-                string[] arrayColumnNames = Regex.Split(ColumnNames, ",", RegexOptions.IgnoreCase);
-                string[] arrayColumnTexts = Regex.Split(ColumnTexts, ",", RegexOptions.IgnoreCase);
-                List<ColumnKeyValue> ls = new List<ColumnKeyValue>();
-                for (int i = 0; i < arrayColumnNames.Length; i++)
+                if (cValue == null && !DataSql.Equals("") && !ColumnNames.Equals("") && !ColumnTexts.Equals(""))
                 {
-                    ls.Add(new ColumnKeyValue(arrayColumnNames[i], arrayColumnTexts[i]));
+                    string[] arrayColumnNames = Regex.Split(ColumnNames, ",", RegexOptions.IgnoreCase);
+                    string[] arrayColumnTexts = Regex.Split(ColumnTexts, ",", RegexOptions.IgnoreCase);
+                    List<ColumnKeyValue> ls = new List<ColumnKeyValue>();
+                    for (int i = 0; i < arrayColumnNames.Length; i++)
+                    {
+                        ls.Add(new ColumnKeyValue(arrayColumnNames[i], arrayColumnTexts[i]));
+                    }
+                    _Init(DataSql, ls);
                 }
-                _Init(DataSql, ls);
-            }
+            };
         }
         public ExecResult _Init(string aSql,List<ColumnKeyValue> aColumnKeyValue)
         {
@@ -498,7 +503,7 @@ namespace W.Client.Base.Controls.DataGridExt
         }
         private void LastPage()
         {
-            if (CurrentPage == totalPage)
+            if (CurrentPage >= totalPage)
             {
                 System.Windows.MessageBox.Show("已是最后一页！");
             }
@@ -576,6 +581,7 @@ namespace W.Client.Base.Controls.DataGridExt
         }
         private void CallBackMethod(IAsyncResult ar)
         {
+            ((delegateQuery)ar.AsyncState).EndInvoke(ar);
             Visible = System.Windows.Visibility.Hidden;
         }
         /// <summary>

@@ -153,8 +153,9 @@ namespace W.Client
             if (DataList!= null)
             {
                 // Clearing in place keeps the same table instance, so the later batches import
-                // into it and the bound grid keeps its reference.
+                // into it and the bound grid keeps its reference; self-assignment recounts it.
                 DataList.Clear();
+                DataList = DataList;
             }
             try
             {

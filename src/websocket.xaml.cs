@@ -21,6 +21,9 @@ namespace W.Client
         {
             try
             {
+                // A server started before is closed first, so its port is free and close acts on
+                // the new one.
+                wsServer?.ServerClose();
                 wsServer = new HslCommunication.WebSocket.WebSocketServer();
                 wsServer.OnClientApplicationMessageReceive += WebSocket_OnClientApplicationMessageReceive;
                 wsServer.IsTopicRetain = true;

@@ -17,7 +17,7 @@ namespace W.Client.Tests
     {
         // OrganizationListViewModel's list query.
         private const string OrganizationListSql = @"
-                                select
+                                select * from (select
 	                                o.id,
 	                                o.name,
 	                                o.alias,
@@ -29,8 +29,8 @@ namespace W.Client.Tests
 	                                o.memo
                                 from
 	                                t_organization o   
+                                   order by o.create_date desc)
                                    where rownum <= 5000
-                                   order by o.create_date desc                       
                             ";
 
         // OrganizationInputViewModel's query of one organization.
@@ -119,6 +119,39 @@ namespace W.Client.Tests
             Assert.Equal(new[] { "success", "success", "error" }, new[] { pieces.Status, memo.Status, unknown.Status });
             Assert.Equal(5m, order.Rows[0]["PIECES"]);
             Assert.Equal("加急", order.Rows[0]["MEMO"]);
+        }
+
+        [Fact]
+        public void DeliveryPercentListsSignedOrdersPerCityKeyedByAnIdThatRefreshFinds()
+        {
+            var wlms = new W.Client.Utils.DBUtils.OracleHelper(W.Client.Utils.DBUtils.DbType.RenvorioWlms);
+            wlms.ExecuteNonQuery("delete from t_sendout_order");
+            wlms.ExecuteNonQuery("insert into t_sendout_order (id, receiver_city, sign_date, create_date) values (5, '深圳', '2020-01-02', '2020-01-01')");
+            wlms.ExecuteNonQuery("insert into t_sendout_order (id, receiver_city, sign_date, create_date) values (9, '深圳', '2020-01-02', '2020-01-01')");
+            wlms.ExecuteNonQuery("insert into t_sendout_order (id, receiver_city, sign_date, create_date) values (12, '广州', '2020-01-02', '2020-01-01')");
+            wlms.ExecuteNonQuery("insert into t_sendout_order (id, receiver_city, create_date) values (13, '广州', '2020-01-01')");
+
+            // DeliveryPercentPageViewModel's BaseSql, its first page and its RefreshRow query.
+            string baseSql = @"
+                        SELECT * FROM (SELECT o.receiver_city, min(o.id) id, count(*) num, 0 Day50 , 0 Num50 ,  0 Day80 , 0 Num80 ,  0 Day90 , 0 Num90 ,  0 Day98 , 0 Num98
+  FROM t_sendout_order o
+ where o.SIGN_DATE is not null  {0} 
+   and to_char(o.create_date, 'yyyyMMdd') >= '20190701'
+ group by o.receiver_city
+) 
+ {1}
+                            ";
+            string querySql = string.Format(baseSql, "", " order by  receiver_city ");
+            DataTable page = DataRequest.Query("SELECT * FROM ( select rownum rn, mt.* from (" + querySql + ") mt where rownum <= 1000 ) where rn > 0",
+                new object[0], DataColumnUtils.IsSelectedDefaultFalse, true);
+            DataTable row = DataRequest.Query(string.Format(@"select 0 RN,t.* from
+                                            ( {0} ) t where t.ID={1} ", System.Text.RegularExpressions.Regex.Replace(baseSql, "\\{.*\\}", ""), 5),
+                DataColumnUtils.IsSelectedDefaultTrue, true);
+
+            Assert.Equal(2, page.Rows.Count);
+            Assert.Equal("5", page.Select("RECEIVER_CITY = '深圳'")[0]["ID"].ToString());
+            Assert.Equal(1m, Convert.ToDecimal(page.Select("RECEIVER_CITY = '广州'")[0]["NUM"]));
+            Assert.Equal("深圳", row.Rows[0]["RECEIVER_CITY"]);
         }
 
         [Fact]

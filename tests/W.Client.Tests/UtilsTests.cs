@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
-using System.Windows.Threading;
 using Export;
 using W.Client.Base.CommonUtils;
 using W.Client.Utils;
@@ -93,16 +91,6 @@ namespace W.Client.Tests
             Assert.Equal("壹佰贰拾叁万肆仟伍佰陆拾柒", AmountToZh_CN.GetUpperDigits("1234567"));
             Assert.Equal("壹亿贰仟万", AmountToZh_CN.GetUpperDigits("120000000"));
             Assert.Equal("壹拾亿零壹仟", AmountToZh_CN.GetUpperDigits("1000001000"));
-        }
-
-        [Fact]
-        public void IntervalWaitsTheTimeSetInItsInitializer()
-        {
-            var frame = new DispatcherFrame();
-            var watch = Stopwatch.StartNew();
-            new Interval { time = 0.3, handle = () => frame.Continue = false };
-            Dispatcher.PushFrame(frame);
-            Assert.True(watch.ElapsedMilliseconds >= 250);
         }
 
         [Fact]

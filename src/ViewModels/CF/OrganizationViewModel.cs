@@ -378,10 +378,9 @@ namespace W.Client.ViewModels.CF
         {
             try
             {
-                // rownum is applied before order by here, so the query takes up to 5000 rows first
-                // and then sorts only those by create_date.
+                // The rows are sorted by create_date first, then rownum keeps the newest 5000.
                 var sql = @"
-                                select
+                                select * from (select
 	                                o.id,
 	                                o.name,
 	                                o.alias,
@@ -393,8 +392,8 @@ namespace W.Client.ViewModels.CF
 	                                o.memo
                                 from
 	                                t_organization o   
+                                   order by o.create_date desc)
                                    where rownum <= 5000
-                                   order by o.create_date desc                       
                             ";
                 // The SQL is a non-empty literal, so this condition always holds.
                 if (!string.IsNullOrEmpty(sql))

@@ -259,10 +259,10 @@ namespace W.Client.ViewModels.Common
                 }
                 catch (Exception ex)
                 {
-                    // An exception ends the loop, so the orders after it are never sent. errMsg
-                    // keeps only the failures gathered before it, and when it is empty the dialog
-                    // still closes as successful.
+                    // An exception ends the loop, so the orders after it are never sent. Its
+                    // message joins errMsg, so the batch is reported as failed.
                     MessageBox.Show(ex.Message);
+                    errMsg += ex.Message;
                 }
             };
             // RunWorkerCompleted is raised on the thread that called RunWorkerAsync, here the UI

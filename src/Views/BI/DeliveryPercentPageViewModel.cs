@@ -64,9 +64,10 @@ namespace W.Client.Views.BI
 
             // The two placeholders are filled by string.Format in Query: {0} takes extra WHERE
             // conditions and must start with "and"; {1} takes the ORDER BY text. The percentile
-            // columns are constant zeros, so every row shows 0 for them.
+            // columns are constant zeros, so every row shows 0 for them. ID, the city's lowest order
+            // id, is the row key that Menu and RefreshRow read.
             BaseSql = @"
-                        SELECT * FROM (SELECT o.receiver_city, count(*) num, 0 Day50 , 0 Num50 ,  0 Day80 , 0 Num80 ,  0 Day90 , 0 Num90 ,  0 Day98 , 0 Num98
+                        SELECT * FROM (SELECT o.receiver_city, min(o.id) id, count(*) num, 0 Day50 , 0 Num50 ,  0 Day80 , 0 Num80 ,  0 Day90 , 0 Num90 ,  0 Day98 , 0 Num98
   FROM t_sendout_order o
  where o.SIGN_DATE is not null  {0} 
    and to_char(o.create_date, 'yyyyMMdd') >= '20190701'
@@ -106,8 +107,7 @@ namespace W.Client.Views.BI
                     {
                         try
                         {
-                                DataList?.Clear();
-                                IsLoading = true;
+                                Application.Current.Dispatcher.Invoke(() => { DataList?.Clear(); IsLoading = true; });
 
                             // Rows arrive with an IsSelected column defaulting to false; Menu
                             // parses that column with bool.Parse, so every row must carry it.

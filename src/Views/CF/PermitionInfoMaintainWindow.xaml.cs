@@ -48,9 +48,9 @@ namespace W.Client.Views.CF
         {
             try
             {
-                // Only the tree's direct parent, when it is a ScrollViewer, is searched; otherwise
-                // the cast gives null and the search is expected to fail.
-                ScrollViewer sc = GetVisualChild<ScrollViewer>(treeElement.Parent as ScrollViewer);
+                // Only the tree's direct parent, when it is a ScrollViewer, is scrolled; otherwise
+                // the cast gives null and nothing scrolls.
+                ScrollViewer sc = treeElement.Parent as ScrollViewer;
                 if (sc != null)
                 {
                     // Delta is positive when the wheel turns away from the user, so subtracting it

@@ -224,8 +224,7 @@ namespace W.Client.Views.CF
                     {
                         try
                         {
-                            this.DataList?.Clear();
-                            IsLoading = true;
+                            Application.Current.Dispatcher.Invoke(() => { this.DataList?.Clear(); IsLoading = true; });
                             var dt = DataRequest.Query(GetPageSql(), Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true);
                             e.Result = dt;
                         }
@@ -296,7 +295,7 @@ namespace W.Client.Views.CF
             if (aOperType.Equals("Del"))
             {
                 // 检查一下用户是否选择了要删除的记录
-                List<DataRow> checkList = DataList.AsEnumerable().Where(i => Boolean.Parse(i["IsSelected"].ToString())).ToList();
+                List<DataRow> checkList = DataList?.AsEnumerable().Where(i => Boolean.Parse(i["IsSelected"].ToString())).ToList();
                 if (checkList != null && checkList.Count > 0)
                 {
                     MessageBoxResult result = MessageBox.Show(Language.Get("Lang.Tips.ConfirmDelete"), Language.Get("Lang.Title.Alert"), MessageBoxButton.OKCancel, MessageBoxImage.Question);

@@ -33,8 +33,10 @@ namespace W.Client.Views.Common
         {
             if (DataTable != null) {
                 // The keyword is escaped before it is put in the filter expression, so typed
-                // wildcards and quotes match literally instead of changing the condition.
-                DataTable = GetDataFilter(DataTableCopy, "Value like '%" + EscapeLikeValue((KeyWords ?? "").Trim()) + "%'");
+                // wildcards and quotes match literally instead of changing the condition. The
+                // snapshot's own view is filtered, so checks made on its rows survive a new keyword.
+                DataTableCopy.DefaultView.RowFilter = "Value like '%" + EscapeLikeValue((KeyWords ?? "").Trim()) + "%'";
+                DataTable = DataTableCopy;
             }
         }
 
@@ -63,8 +65,8 @@ namespace W.Client.Views.Common
         }
 
         /// <summary>
-        /// Returns null when the source is null or has no rows, so filtering an empty table
-        /// replaces DataTable with null; a blank condition returns the source itself, not a copy.
+        /// Returns null when the source is null or has no rows; a blank condition returns the
+        /// source itself, not a copy.
         /// </summary>
         public static DataTable GetDataFilter(DataTable data, string condition){
             if (data != null && data.Rows.Count > 0) {
@@ -147,7 +149,7 @@ namespace W.Client.Views.Common
         {
             // Only rows whose IsSelected column converts to true are taken; at least one must be
             // checked or the dialog stays open with a message.
-            List<DataRow> data = DataTable.AsEnumerable().Where(a => Converter.Convert<bool>(a["IsSelected"])).ToList();
+            List<DataRow> data = DataTable?.AsEnumerable().Where(a => Converter.Convert<bool>(a["IsSelected"])).ToList();
             if (data != null && data.Count > 0) {
                 foreach (var row in data)
                 {

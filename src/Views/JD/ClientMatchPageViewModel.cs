@@ -57,6 +57,8 @@ namespace W.Client.Views.JD {
             }
             set {
                 _client = value;
+                // A new search text starts again at page 1, as a new page size does.
+                CurrentPage = 1;
                 RaisePropertyChanged("Client");
             }
         }
@@ -118,21 +120,20 @@ namespace W.Client.Views.JD {
             PagerCtor();
             try {
                 // Rows numbered rn above 1 within each auth_id and name group are the extra
-                // copies, so this lists every duplicate link beyond the first; any failure leaves
-                // DataErrList null.
+                // copies, so this lists every duplicate link beyond the first; a failure is shown
+                // and leaves DataErrList null.
                 DataErrList = DataQuery.Query($@"SELECT auth_id,name ,account,FNUMBER 金蝶ID,FName 金蝶名称
   FROM (select t.*,
                row_number() over(partition by T.Auth_Id,t.name order by T.AUTH_ID desc) rn
           from t_account_kingdee t
          )  where rn <> '1'", DataColumnUtils.IsSelectedDefaultFalse, DbType.RenvorioPay);
-            } catch (Exception) {
-
+            } catch (Exception e) {
+                MessageUtils.ShowText("异常：" + e.Message);
             }
         }
         private void DeleteMatch() {
 
-            // Row, not the checked rows, supplies the id, so the current row is the one deleted
-            // even when the check passes on other rows.
+            // Each checked row supplies an id; the current row counts only when it is checked.
             if (ValidateSelectData.Validate(DataList)) {
                 if (MessageUtils.ConfirmWithOkCancel("确认删除?")) {
                     var oracleHelper2 = new OracleHelper(dbType);
@@ -141,14 +142,15 @@ namespace W.Client.Views.JD {
                         // The id is formatted with the invariant culture so a decimal separator
                         // can never become a comma inside the SQL text; every link sharing that
                         // auth_id is removed.
-                        count = oracleHelper2.ExecuteNonQuery($@"delete from t_account_kingdee where auth_id = {Convert.ToDecimal(Row["AUTH_ID"]).ToString(System.Globalization.CultureInfo.InvariantCulture)} ");
+                        foreach (DataRow r in DataList.AsEnumerable().Where(i => bool.Parse(i["IsSelected"].ToString())).ToList())
+                            count += oracleHelper2.ExecuteNonQuery($@"delete from t_account_kingdee where auth_id = {Convert.ToDecimal(r["AUTH_ID"]).ToString(System.Globalization.CultureInfo.InvariantCulture)} ");
                     } catch (Exception e) {
 
                         MessageUtils.ShowText("异常：" + e.Message);
 
                     }
-                    // This runs after a failed delete too, reporting 0 rows alongside the error
-                    // message.
+                    // This runs after a failed delete too, reporting the rows deleted before it
+                    // alongside the error message.
                     MessageUtils.ShowText("成功删除了" + count.ToString() + "条数据");
 
                 }
@@ -219,11 +221,10 @@ namespace W.Client.Views.JD {
                     var worker = new BackgroundWorker();
                     worker.DoWork += new DoWorkEventHandler((sender, e) => {
                         try {
-                            // This runs on the worker thread; clearing and flagging here happen
-                            // before the page query, and the counts set in GetPageSql raise change
-                            // notifications from that thread too.
-                            DataList?.Clear();
-                            IsLoading = true;
+                            // This runs on the worker thread; clearing and flagging are handed to
+                            // the UI thread before the page query, while the counts set in
+                            // GetPageSql raise change notifications from the worker thread.
+                            Application.Current.Dispatcher.Invoke(() => { DataList?.Clear(); IsLoading = true; });
 
                             var result = DataQuery.Query(GetPageSql(), Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true,dbType);
                             // When the query throws, e.Result stays null, so the completed handler

@@ -75,9 +75,8 @@ namespace W.Client.Views.JD
                         try
                         {
                             // DoWork runs on a worker thread, so clearing the bound table and
-                            // setting IsLoading here touch UI-bound data off the UI thread.
-                            DataList?.Clear();
-                            IsLoading = true;
+                            // setting IsLoading are handed to the UI thread.
+                            Application.Current.Dispatcher.Invoke(() => { DataList?.Clear(); IsLoading = true; });
                             // Parameters is rebuilt empty just before this, so the statement runs
                             // with no bound values.
                             DataTable dataTable = DataQuery.Query(this.QuerySql, Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true, DbType.Kindee);

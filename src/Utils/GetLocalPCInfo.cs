@@ -17,12 +17,14 @@ namespace W.Client.Utils
             string mac = "";
             using (ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration"))
             using (ManagementObjectCollection moc = mc.GetInstances())
-            foreach (ManagementObject mo in moc)
             {
-                if ((bool)mo["IPEnabled"] == true)
+                foreach (ManagementObject mo in moc)
                 {
-                    mac = mo["MacAddress"].ToString();
-                    break;
+                    if ((bool)mo["IPEnabled"] == true)
+                    {
+                        mac = mo["MacAddress"].ToString();
+                        break;
+                    }
                 }
             }
             return mac;

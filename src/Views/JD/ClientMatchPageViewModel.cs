@@ -142,8 +142,9 @@ namespace W.Client.Views.JD {
                         // The id is formatted with the invariant culture so a decimal separator
                         // can never become a comma inside the SQL text; every link sharing that
                         // auth_id is removed.
-                        foreach (DataRow r in DataList.AsEnumerable().Where(i => bool.Parse(i["IsSelected"].ToString())).ToList())
+                        foreach (DataRow r in DataList.AsEnumerable().Where(i => bool.Parse(i["IsSelected"].ToString())).ToList()) {
                             count += oracleHelper2.ExecuteNonQuery($@"delete from t_account_kingdee where auth_id = {Convert.ToDecimal(r["AUTH_ID"]).ToString(System.Globalization.CultureInfo.InvariantCulture)} ");
+                        }
                     } catch (Exception e) {
 
                         MessageUtils.ShowText("异常：" + e.Message);

@@ -427,7 +427,7 @@ namespace W.Client.Data {
                 List<IntEntry> list = new[] {
                     new IntEntry {Value = 0, Name = Language.Get("Lang.File")},
                     new IntEntry {Value = 1, Name = Language.Get("Lang.Package")},
-                    new IntEntry {Value = 2, Name = Language.Get("Lang.WaterprooCWMg")}
+                    new IntEntry {Value = 2, Name = Language.Get("Lang.WaterproofBag")}
                 }.ToList();
                 if (Optional) {
                     list.Insert(0, new IntEntry {Name = Language.Get("Lang.None")});

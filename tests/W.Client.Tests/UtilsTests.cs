@@ -53,7 +53,7 @@ namespace W.Client.Tests
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
             ExportUtils.WriteExcel(table, new List<ExcelGridTextColumn> { new ExcelGridTextColumn("名称", "NAME"), new ExcelGridTextColumn("金额", "[AMOUNT]") }, "导出", path);
 
-            DataTable read = ExcelHelpers.ExcelToDataTableFormPath(true, path);
+            DataTable read = ExcelHelpers.ExcelToDataTableFromPath(true, path);
             File.Delete(path);
 
             Assert.Equal(new[] { "名称", "金额" }, new[] { read.Columns[0].ColumnName, read.Columns[1].ColumnName });

@@ -24,7 +24,7 @@ namespace W.Client.Base.Controls
         public static readonly DependencyProperty TotalPageProperty = DependencyProperty.Register("TotalPage", typeof(string), typeof(Pager), new PropertyMetadata("0", OnTotalPageChanged));
 
         //数据总量
-        public static readonly DependencyProperty ToTalCountProperty = DependencyProperty.Register("TotalCount", typeof(string), typeof(Pager), new PropertyMetadata("0", OnTotalCountChanged));
+        public static readonly DependencyProperty TotalCountProperty = DependencyProperty.Register("TotalCount", typeof(string), typeof(Pager), new PropertyMetadata("0", OnTotalCountChanged));
 
         //每页显示数量 默认1000
         public static readonly DependencyProperty PageNumProperty = DependencyProperty.Register("PageNum", typeof(string), typeof(Pager), new PropertyMetadata("1000", OnPageNumChanged));
@@ -53,8 +53,8 @@ namespace W.Client.Base.Controls
         //数据总量
         public string TotalCount
         {
-            get { return (string)GetValue(ToTalCountProperty); }
-            set { SetValue(ToTalCountProperty, value); }
+            get { return (string)GetValue(TotalCountProperty); }
+            set { SetValue(TotalCountProperty, value); }
         }
 
         //每页显示数量

@@ -50,7 +50,7 @@ namespace W.Client.ViewModels.CF
 		}
 		public RolePermissionsAddViewModel()
 		{
-			this.QueryCommand = new DelegateCommand(this.query);
+			this.QueryCommand = new DelegateCommand(this.Query);
 			SaveCommand = new DelegateCommand<Window>(Add);
 			CloseCommand = new DelegateCommand<Window>(Close);
 		}
@@ -59,7 +59,7 @@ namespace W.Client.ViewModels.CF
 		/// Returns early without an Id. Unlike the organization dialog it rethrows after showing
 		/// the error, so the failure also propagates to the command's caller.
 		/// </summary>
-		public void query()
+		public void Query()
 		{
 			if (Id == null) return;
 			try

@@ -13,7 +13,7 @@ namespace W.Client.Views.JD {
         /// <param name="path">文件全路径</param>
         /// <param name="tableindex">工作表索引（从0开始）</param>
         /// <returns>转化后的DataTable</returns>
-        public static DataTable ExcelToDataTableFormPath(bool hasTitle = true, string path = "", int tableindex = 0) {
+        public static DataTable ExcelToDataTableFromPath(bool hasTitle = true, string path = "", int tableindex = 0) {
             // A tableindex beyond the workbook's sheet count throws from the Worksheets indexer.
             var workbook = new Spire.Xls.Workbook();
             workbook.LoadFromFile(path);
@@ -27,7 +27,7 @@ namespace W.Client.Views.JD {
         /// <param name="stream">Excel文件流</param>
         /// <param name="tableindex">工作表索引（从0开始）</param>
         /// <returns>转化后的DataTable</returns>
-        public static DataTable ExcelToDataTableFormStream(bool hasTitle = true, System.IO.Stream stream = null, int tableindex = 0) {
+        public static DataTable ExcelToDataTableFromStream(bool hasTitle = true, System.IO.Stream stream = null, int tableindex = 0) {
             var workbook = new Spire.Xls.Workbook();
             workbook.LoadFromStream(stream);
             var sheet = workbook.Worksheets[tableindex];
@@ -48,7 +48,7 @@ namespace W.Client.Views.JD {
                 string columnName = "column" + i.ToString();
                 // A blank title cell keeps the default name "columnN" for that column.
                 if (hasTitle) {
-                    string v = ((Spire.Xls.Core.Spreadsheet.XlsRange)sheet.Range[1, i + 1]).Text;
+                    string v = sheet.Range[1, i + 1].Text;
                     if (!string.IsNullOrEmpty(v))
                         columnName = v;
                 }
@@ -66,7 +66,7 @@ namespace W.Client.Views.JD {
             for (int row = startRow; row <= rowCount; row++) {
                 DataRow dataRow = datatable.NewRow();
                 for (int col = 1; col <= colCount; col++) {
-                    dataRow[col - 1] = ((Spire.Xls.Core.Spreadsheet.XlsRange)sheet.Range[row, col]).Text;
+                    dataRow[col - 1] = sheet.Range[row, col].Text;
                 }
                 datatable.Rows.Add(dataRow);
             }

@@ -63,15 +63,15 @@ namespace W.Client.Base.Controls.DataGridExt
         {
             get
             {
-                return (string)this.GetValue(ToTalCountProperty);
+                return (string)this.GetValue(TotalCountProperty);
             }
             set
             {
-                this.SetValue(ToTalCountProperty, value);
+                this.SetValue(TotalCountProperty, value);
                 rTotalCount.Text = value;
             }
         }
-        public static readonly DependencyProperty ToTalCountProperty =
+        public static readonly DependencyProperty TotalCountProperty =
             DependencyProperty.Register("TotalCount", typeof(string), typeof(DataGridExt), new PropertyMetadata(string.Empty, OnTotalCountChanged));
         #endregion
 

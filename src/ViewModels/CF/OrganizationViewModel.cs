@@ -67,7 +67,7 @@ namespace W.Client.ViewModels.CF
         {
             this.QueryCommand = new DelegateCommand(this.Query);
             SaveCommand = new DelegateCommand<Window>(Save);
-            CloseCommand = new DelegateCommand<Window>(CloseWindown);
+            CloseCommand = new DelegateCommand<Window>(CloseWindow);
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace W.Client.ViewModels.CF
         /// Closes without setting DialogResult, so ShowDialog returns false and the list is not
         /// requeried.
         /// </summary>
-        public void CloseWindown(Window win)
+        public void CloseWindow(Window win)
         {
             win.Close();
         }
@@ -409,8 +409,7 @@ namespace W.Client.ViewModels.CF
                             IsLoading = true;
                             // DataColumnUtils.IsSelectedDefaultFalse is passed so the table gets
                             // the IsSelected column that IsSelectAll and Delete read.
-                            var dt = DataRequest.Query(sql, DataColumnUtils.IsSelectedDefaultFalse);
-                            e.Result = dt;
+                            e.Result = DataRequest.Query(sql, DataColumnUtils.IsSelectedDefaultFalse);
                         }
                         catch (Exception ex)
                         {
@@ -446,8 +445,7 @@ namespace W.Client.ViewModels.CF
                 var form = new OrganizationInputWindow();
                 // ShowDialog returns bool?; only an explicit true, set by a successful save,
                 // triggers a reload.
-                var win = form.ShowDialog();
-                if (win == true)
+                if (form.ShowDialog() == true)
                 {
                     Query();
                 }
@@ -472,8 +470,7 @@ namespace W.Client.ViewModels.CF
                 {
                     OrganizationInputWindow form = new OrganizationInputWindow();
                     (form.DataContext as OrganizationInputViewModel).Id = id;
-                    var win = form.ShowDialog();
-                    if (win == true)
+                    if (form.ShowDialog() == true)
                     {
                         Query();
                     }

@@ -107,7 +107,7 @@ namespace W.Client.Views.CF
             set { _pcode = value;this.RaisePropertyChanged("PCode");}
         }
         #endregion
-        #region 构DISPOSE造函数和方法
+        #region 构造函数和方法
         String BaseSql, BaseSqlOrder;
         MenuPermition _permition = new MenuPermition();
         public PermitionManagePageViewModel()
@@ -154,9 +154,9 @@ namespace W.Client.Views.CF
             List<TreeNode> treeNodeList = new List<TreeNode>();
             // Column lookup here is case-insensitive, so the lower-case aliases in the query
             // resolve under upper-case names.
-            List<DataRow> l = dt.AsEnumerable().Where(i => i["PARENT"].ToString() == root.Code).ToList();
+            List<DataRow> childRows = dt.AsEnumerable().Where(i => i["PARENT"].ToString() == root.Code).ToList();
             TreeNode node;
-            foreach (DataRow item in l)
+            foreach (DataRow item in childRows)
             {
                 node = new TreeNode(item["CODE"].ToString(), item["NAME"].ToString(), item["DESCRIBE"].ToString(), false, root);
                 treeNodeList.Add(CreateTree(node, dt));
@@ -225,8 +225,7 @@ namespace W.Client.Views.CF
                         try
                         {
                             Application.Current.Dispatcher.Invoke(() => { this.DataList?.Clear(); IsLoading = true; });
-                            var dt = DataRequest.Query(GetPageSql(), Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true);
-                            e.Result = dt;
+                            e.Result = DataRequest.Query(GetPageSql(), Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true);
                         }
                         catch (Exception ex)
                         {
@@ -584,8 +583,7 @@ namespace W.Client.Views.CF
             List<int> pageInfo = GetTotalPage();
             TotalPage = pageInfo[0];
             TotalCount = pageInfo[1];
-            string result = "SELECT * FROM ( select rownum rn, mt.* from (" + QuerySql + ") mt where rownum <= " + Convert.ToInt32(PageNum) * Convert.ToInt32(CurrentPage) + " ) where rn > " + Convert.ToInt32(PageNum) * (Convert.ToInt32(CurrentPage) - 1);
-            return result;
+            return "SELECT * FROM ( select rownum rn, mt.* from (" + QuerySql + ") mt where rownum <= " + PageNum * CurrentPage + " ) where rn > " + PageNum * (CurrentPage - 1);
         }
         /// <summary>
         /// Returns [page count, row count]. Example: 1234 rows at 500 per page gives ceil(2.468) =
@@ -594,14 +592,13 @@ namespace W.Client.Views.CF
         private List<int> GetTotalPage()
         {
             string countSql = "select count(1) CNT from (" + QuerySql + ")";
-            DataTable countReader = null;
+            DataTable countTable = null;
             try
             {
-                countReader = DataRequest.Query(countSql, Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse);
+                countTable = DataRequest.Query(countSql, Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse);
                 List<int> result = new List<int>();
-                var temp = Convert.ToDouble(countReader.Rows[0][@"CNT"]) / Convert.ToDouble(PageNum);
-                result.Add(Convert.ToInt32(Math.Ceiling(temp)));
-                result.Add(Convert.ToInt32(countReader.Rows[0]["CNT"]));
+                result.Add(Convert.ToInt32(Math.Ceiling(Convert.ToDouble(countTable.Rows[0][@"CNT"]) / Convert.ToDouble(PageNum))));
+                result.Add(Convert.ToInt32(countTable.Rows[0]["CNT"]));
                 return result;
             }
             catch (Exception)

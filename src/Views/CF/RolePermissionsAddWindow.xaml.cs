@@ -9,7 +9,7 @@ namespace W.Client.Views.CF
     public partial class RolePermissionsAddWindow : Window
     {
         /// <summary>
-        /// Only loads the XAML markup; no code-behind logic is attached here.
+        /// Loads the XAML markup; once loaded, runs the view model's QueryCommand.
         /// </summary>
         public RolePermissionsAddWindow()
         {

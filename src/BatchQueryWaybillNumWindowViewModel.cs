@@ -572,10 +572,9 @@ namespace W.Client
                 List<int> listOracle = GetTotalPage();
                 TotalPage = listOracle[0];
                 TotalCount = listOracle[1];
-                string sql1 = @"SELECT * FROM ( select rownum rn, mt.* from ("
+                return @"SELECT * FROM ( select rownum rn, mt.* from ("
                                                  + QuerySql +
-                                                ") mt where rownum <= " + (Convert.ToInt32(PageNum) * Convert.ToInt32(CurrentPage)) + " ) where rn > " + (Convert.ToInt32(PageNum) * (Convert.ToInt32(CurrentPage) - 1)) + @"";
-                return sql1;
+                                                ") mt where rownum <= " + (PageNum * CurrentPage) + " ) where rn > " + (PageNum * (CurrentPage - 1));
             }
             else if (DbTypeMainType.Equals("SQLServer"))
             {
@@ -584,9 +583,8 @@ namespace W.Client
                 TotalCount = listSql[1];
                 // The outer top gives the first PageNum rows of the inner top PageNum *
                 // CurrentPage rows.
-                string sql2 = string.Format(@"select top {0} * from (select top {1} * from ( {2} )s )  t",
-                    Convert.ToInt32(PageNum), Convert.ToInt32(PageNum) * Convert.ToInt32(CurrentPage), QuerySql);
-                return sql2;
+                return string.Format(@"select top {0} * from (select top {1} * from ( {2} )s )  t",
+                    PageNum, PageNum * CurrentPage, QuerySql);
             }
             else
                 return QuerySql;

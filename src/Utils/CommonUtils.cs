@@ -13,10 +13,9 @@ namespace W.Client.Utils
         /// </summary>
         public static string GetDepotNameByCode(string aDepotCode)
         {
-            List<TheDepot> lDepots = Data.AppData.DepotList;
-            foreach (TheDepot lD in lDepots)
+            foreach (TheDepot depot in Data.AppData.DepotList)
             {
-                if (lD.code == aDepotCode) return lD.name;
+                if (depot.code == aDepotCode) return depot.name;
             }
             return "";
         }

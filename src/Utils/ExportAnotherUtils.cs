@@ -93,9 +93,7 @@ namespace W.Client.Utils
                         // Puts the user's earlier clipboard text back; null becomes an empty
                         // string.
                         Clipboard.SetText(paste ?? "");
-                        string i = "";
-                        i = result_win;
-                        File.WriteAllText(saveFileDialog.FileName, i, System.Text.Encoding.UTF8);
+                        File.WriteAllText(saveFileDialog.FileName, result_win, System.Text.Encoding.UTF8);
                         if (MessageBox.Show(Language.Get("Lang.ExportCompletedOpenNow"), Language.Get("Lang.Title.Alert"), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                         {
                             System.Diagnostics.Process.Start(saveFileDialog.FileName);
@@ -105,8 +103,7 @@ namespace W.Client.Utils
             }
             catch (Exception e1)
             {
-                string msg = e1.Message;
-                MessageBox.Show(Language.Get("Lang.ExportFailed") + ":" + Language.Get("Lang.CloseFile") + ":" + msg);
+                MessageBox.Show(Language.Get("Lang.ExportFailed") + ":" + Language.Get("Lang.CloseFile") + ":" + e1.Message);
                 // Any failure above falls back to the NPOI export.
                 ToExcelNPOI(dg, defaultFileName);
             }
@@ -179,8 +176,7 @@ namespace W.Client.Utils
             }
             catch (Exception e1)
             {
-                string msg = e1.Message;
-                MessageBox.Show(Language.Get("Lang.ExportFailed") + ":" + Language.Get("Lang.CloseFile") + ":" + msg);
+                MessageBox.Show(Language.Get("Lang.ExportFailed") + ":" + Language.Get("Lang.CloseFile") + ":" + e1.Message);
             }
         }
     }

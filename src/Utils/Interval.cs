@@ -20,10 +20,10 @@ namespace W.Client.Utils
         /// </summary>
         public Interval()
         {
-            StartCloseTimer();
+            StartTimer();
         }
 
-        private void StartCloseTimer()
+        private void StartTimer()
         {
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(time);

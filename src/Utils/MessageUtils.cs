@@ -86,10 +86,10 @@ namespace W.Client.Utils
                 saveFileDialog.RestoreDirectory = true;
                 if (saveFileDialog.ShowDialog() == true)
                 {
-                    StreamWriter writer1 = File.CreateText(saveFileDialog.FileName);
-                    writer1.Write(msg);
-                    writer1.Flush();
-                    writer1.Close();
+                    StreamWriter writer = File.CreateText(saveFileDialog.FileName);
+                    writer.Write(msg);
+                    writer.Flush();
+                    writer.Close();
                     return ExecResult.SetResultOK();
                 }
                 return ExecResult.SetResultNO();

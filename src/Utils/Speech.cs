@@ -19,10 +19,9 @@ namespace W.Client.Utils
             speak.Volume = 100;
             try
             {
-                var voice = ConfigurationManager.AppSettings["Speech.Voice"];
                 // If the configured voice is not installed, the failure is ignored and the default
                 // voice is used.
-                speak.SelectVoice(voice);
+                speak.SelectVoice(ConfigurationManager.AppSettings["Speech.Voice"]);
             }
             catch 
             {

@@ -14,8 +14,7 @@ namespace W.Client.Utils
         /// </summary>
         public static void Read(string word)
         {
-            string file = GetMpeg(word);
-            ReadMpeg(file);
+            ReadMpeg(GetMpeg(word));
         }
         /// <summary>
         /// 获得音频二进制

@@ -9,12 +9,12 @@ namespace W.Client.Utils
     {
         public static void Show(string s)
         {
-            ToastWindow toastWindow = new ToastWindow(s, 1.6);
+            new ToastWindow(s, 1.6);
         }
 
         public static void Show(string s, double time)
         {
-            ToastWindow toastWindow = new ToastWindow(s, time);
+            new ToastWindow(s, time);
         }
     }
 }

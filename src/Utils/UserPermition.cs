@@ -9,8 +9,7 @@ namespace W.Client.Utils
         /// </summary>
         public static bool HasPermition(string aPermitionCode)
         {
-            var list = AppData.UserPermition;
-            foreach (var item in list)
+            foreach (var item in AppData.UserPermition)
             {
                 if (aPermitionCode.Equals(item))
                 {

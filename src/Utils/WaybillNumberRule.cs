@@ -18,11 +18,11 @@ namespace W.Client.Utils
                 foreach (DataRow row in dt.Rows)
                 {
                     string valueStr = row["VALUE"].ToString();
-                    string[] str = Regex.Split(valueStr, "→");
-                    string patternStr = str[0].ToString();
+                    string[] parts = Regex.Split(valueStr, "→");
+                    string patternStr = parts[0];
                     if (Regex.IsMatch(WaybillNumber, patternStr))
                     {
-                        mailNo = Regex.Replace(WaybillNumber, patternStr, str[1]);
+                        mailNo = Regex.Replace(WaybillNumber, patternStr, parts[1]);
                     }
                 }
             }

@@ -12,15 +12,15 @@ namespace W.Client.Base.CommonUtils
             for (int i = 0; i < digits.Length; i++)
             {
                 char n = digits[i];
-                int num2 = (digits.Length - i) - 1;
+                int power = (digits.Length - i) - 1;
                 bool group = digits.Substring(Math.Max(0, i - 3), Math.Min(4, i + 1)).Trim('0').Length > 0;
-                if ((n != '0') || ((digits.Length == 1) || ((((i + 1) < digits.Length) && (digits[i + 1] != '0')) && (((num2 % 4) != 0) || !group))))
+                if ((n != '0') || ((digits.Length == 1) || ((((i + 1) < digits.Length) && (digits[i + 1] != '0')) && (((power % 4) != 0) || !group))))
                 {
                     builder.Append(GetUpperDigit(n));
                 }
                 if (n != '0')
                 {
-                    switch ((num2 % 4))
+                    switch ((power % 4))
                     {
                         case 1:
                             builder.Append("拾");
@@ -35,9 +35,9 @@ namespace W.Client.Base.CommonUtils
                             break;
                     }
                 }
-                if (((num2 % 4) == 0) && (num2 > 0) && group)
+                if (((power % 4) == 0) && (power > 0) && group)
                 {
-                    builder.Append(((num2 % 8) == 4) ? "万" : "亿");
+                    builder.Append(((power % 8) == 4) ? "万" : "亿");
                 }
             }
             return builder.ToString();

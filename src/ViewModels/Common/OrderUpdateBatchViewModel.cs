@@ -185,14 +185,13 @@ namespace W.Client.ViewModels.Common
                     {
                         // Only CRLF breaks lines, so text using bare LF stays one entry that still
                         // holds the LF inside it. IgnoreCase has no effect on this pattern.
-                        string[] Sts = System.Text.RegularExpressions.Regex.Split(this.Numbers.ToString(), "\r\n", RegexOptions.IgnoreCase);
-                        foreach (var Str in Sts)
+                        string[] lines = System.Text.RegularExpressions.Regex.Split(this.Numbers, "\r\n", RegexOptions.IgnoreCase);
+                        foreach (var line in lines)
                         {
                             // Blank and whitespace-only lines are dropped, so an empty or null
                             // Numbers makes no requests and the dialog closes as successful.
-                            if (Str.ToString().Trim().Equals("")) { continue; }
-                            string SubsId = Str.ToString().Trim();
-                            strList.Add(SubsId);
+                            if (line.Trim().Equals("")) { continue; }
+                            strList.Add(line.Trim());
                         }
                     }
 
@@ -206,43 +205,43 @@ namespace W.Client.ViewModels.Common
                         {
                             // Each post is {Number, Value, NumberType, Field}. Only field 1 sends a
                             // nullable int, so Value is a JSON number or null here, text elsewhere.
-                            p = new { Number = item.ToString().Trim(), Value = this.Value1, NumberType = this.NumberType, Field = this.Field };
+                            p = new { Number = item.Trim(), Value = this.Value1, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 2)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value2, NumberType = this.NumberType, Field = this.Field };
+                            p = new { Number = item.Trim(), Value = this.Value2, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 3)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value3, NumberType = this.NumberType, Field = this.Field };
+                            p = new { Number = item.Trim(), Value = this.Value3, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 4)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value4, NumberType = this.NumberType, Field = this.Field };
+                            p = new { Number = item.Trim(), Value = this.Value4, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 5)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value5, NumberType = this.NumberType, Field = this.Field };
+                            p = new { Number = item.Trim(), Value = this.Value5, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 6)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value6, NumberType = this.NumberType, Field = this.Field };
+                            p = new { Number = item.Trim(), Value = this.Value6, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 7)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value7, NumberType = this.NumberType, Field = this.Field };
+                            p = new { Number = item.Trim(), Value = this.Value7, NumberType = this.NumberType, Field = this.Field };
                         }
                         else if (this.Field == 8)
                         {
-                            p = new { Number = item.ToString().Trim(), Value = this.Value8, NumberType = this.NumberType, Field = this.Field };
+                            p = new { Number = item.Trim(), Value = this.Value8, NumberType = this.NumberType, Field = this.Field };
                         }
 
-                        string m_json = Newtonsoft.Json.JsonConvert.SerializeObject(p);
+                        string json = Newtonsoft.Json.JsonConvert.SerializeObject(p);
 
                         // Each order is posted alone, one after another, on the worker thread; one
                         // failure does not stop the rest, so earlier edits are kept whatever later
                         // ones return.
-                        var res = DataRequest.Post<string>("/wlms/sendout/edit", m_json);
+                        var res = DataRequest.Post<string>("/wlms/sendout/edit", json);
 
                         if (res.Status == "success")
                         {
@@ -253,7 +252,7 @@ namespace W.Client.ViewModels.Common
                             // Failures pile up as number and message pairs joined with no
                             // separator, so a later entry begins right after the previous message;
                             // any non-empty text marks the whole batch as failed.
-                            errMsg += item.ToString() + ":" + EH.Parse(res.Message);
+                            errMsg += item + ":" + EH.Parse(res.Message);
                         }
                     }
                 }

@@ -124,7 +124,7 @@ namespace W.Client.ViewModels.RPT
 
             // Columns are aliased to ID and NAME, and the unaliased sql and dbtype columns are
             // read back as SQL and DBTYPE elsewhere, so other members rely on these names.
-            string sql = $"select {"t.id ID,t.name NAME,t.sql,t.dbtype"} from t_report_dictionary t";
+            string sql = "select t.id ID,t.name NAME,t.sql,t.dbtype from t_report_dictionary t";
             Data = DataQuery.Query(sql, Utils.DBUtils.DbType.ReportModule);
         }
 
@@ -154,8 +154,7 @@ namespace W.Client.ViewModels.RPT
                     var dbType = DbTypeHelper.GetDbType(Converter.Convert<string>(Row["DBTYPE"]));
                     if (!string.IsNullOrEmpty(sql))
                     {
-                        var data = DataQuery.Query(sql, dbType);
-                        Result = data;                        
+                        Result = DataQuery.Query(sql, dbType);
                     }
                 }
             }
@@ -191,7 +190,7 @@ namespace W.Client.ViewModels.RPT
                 return;
             }
             // The JSON text is built but not used further below.
-            String jsonText = JsonConvert.SerializeObject((object)model);
+            String jsonText = JsonConvert.SerializeObject(model);
             if (!model.id.HasValue)
             {
                 if (true)
@@ -202,11 +201,10 @@ namespace W.Client.ViewModels.RPT
 
 
                     List<string> sqls = new List<string>();
-                    string strArgs = string.Empty;
                     // Each text value has its single quotes doubled before being placed inside
                     // quoted literals, so a name such as O'Brien is stored as typed; a null value
                     // yields an empty literal between the quotes.
-                    strArgs = string.Format("{0},'{1}','{2}', '{3}'", id, EscapeSql(model.name), EscapeSql(model.sql), EscapeSql(model.dbTpe));
+                    string strArgs = string.Format("{0},'{1}','{2}', '{3}'", id, EscapeSql(model.name), EscapeSql(model.sql), EscapeSql(model.dbTpe));
                     sqls.Add(string.Format("insert into T_REPORT_DICTIONARY (ID,  NAME,   SQL , DBTYPE ) values({0});", strArgs));
                     var result = SQLiteHelper.SQLite.TransactionExec(sqls);
                     if (result._Result)
@@ -298,8 +296,7 @@ namespace W.Client.ViewModels.RPT
             {
                 {
                     List<string> sqls = new List<string>();
-                    string strArgs = string.Empty;
-                    sqls.Add(string.Format($"delete from T_REPORT_DICTIONARY where id = {id}"));
+                    sqls.Add($"delete from T_REPORT_DICTIONARY where id = {id}");
                     var execSubResult = SQLiteHelper.SQLite.TransactionExec(sqls);
                     if (execSubResult._Result)
                     {
@@ -326,7 +323,7 @@ namespace W.Client.ViewModels.RPT
         #endregion
 
         #region 权限
-        public MenuPermition @Permition
+        public MenuPermition Permition
         {
             get { return _permition; }
             set { _permition = value; this.RaisePropertyChanged("Permition"); }

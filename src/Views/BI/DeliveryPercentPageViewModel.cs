@@ -111,9 +111,7 @@ namespace W.Client.Views.BI
 
                             // Rows arrive with an IsSelected column defaulting to false; Menu
                             // parses that column with bool.Parse, so every row must carry it.
-                            DataTable data = DataRequest.Query(GetPageSql(), this.Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true);
-
-                            e.Result = data;
+                            e.Result = DataRequest.Query(GetPageSql(), this.Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true);
                         }
                         catch (Exception ex)
                         {
@@ -410,8 +408,7 @@ namespace W.Client.Views.BI
             // outer one drops the rows of earlier pages. With PageNum 1000 and CurrentPage 3 it
             // returns rn 2001 to 3000. The ORDER BY inside QuerySql must be applied first, or
             // pages are not stable.
-            string pageSql = @"SELECT * FROM ( select rownum rn, mt.* from (" + QuerySql + ") mt where rownum <= " + (Convert.ToInt32(PageNum) * Convert.ToInt32(CurrentPage)).ToString() + " ) where rn > " + (Convert.ToInt32(PageNum) * (Convert.ToInt32(CurrentPage) - 1)).ToString();
-            return pageSql;
+            return @"SELECT * FROM ( select rownum rn, mt.* from (" + QuerySql + ") mt where rownum <= " + (PageNum * CurrentPage).ToString() + " ) where rn > " + (PageNum * (CurrentPage - 1)).ToString();
         }
         private List<int> GetTotalPage()
         {

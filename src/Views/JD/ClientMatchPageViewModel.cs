@@ -136,14 +136,14 @@ namespace W.Client.Views.JD {
             // Each checked row supplies an id; the current row counts only when it is checked.
             if (ValidateSelectData.Validate(DataList)) {
                 if (MessageUtils.ConfirmWithOkCancel("确认删除?")) {
-                    var oracleHelper2 = new OracleHelper(dbType);
+                    var oracleHelper = new OracleHelper(dbType);
                     int count = 0;
                     try {
                         // The id is formatted with the invariant culture so a decimal separator
                         // can never become a comma inside the SQL text; every link sharing that
                         // auth_id is removed.
                         foreach (DataRow r in DataList.AsEnumerable().Where(i => bool.Parse(i["IsSelected"].ToString())).ToList()) {
-                            count += oracleHelper2.ExecuteNonQuery($@"delete from t_account_kingdee where auth_id = {Convert.ToDecimal(r["AUTH_ID"]).ToString(System.Globalization.CultureInfo.InvariantCulture)} ");
+                            count += oracleHelper.ExecuteNonQuery($@"delete from t_account_kingdee where auth_id = {Convert.ToDecimal(r["AUTH_ID"]).ToString(System.Globalization.CultureInfo.InvariantCulture)} ");
                         }
                     } catch (Exception e) {
 
@@ -227,10 +227,9 @@ namespace W.Client.Views.JD {
                             // GetPageSql raise change notifications from the worker thread.
                             Application.Current.Dispatcher.Invoke(() => { DataList?.Clear(); IsLoading = true; });
 
-                            var result = DataQuery.Query(GetPageSql(), Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true,dbType);
                             // When the query throws, e.Result stays null, so the completed handler
                             // sets DataList to null.
-                            e.Result = result;
+                            e.Result = DataQuery.Query(GetPageSql(), Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true,dbType);
                         } catch (Exception ex) {
                             System.Windows.MessageBox.Show(ex.Message);
                         }
@@ -489,8 +488,7 @@ namespace W.Client.Views.JD {
             TotalCount = result[1];
             // Oracle ROWNUM paging: with PageNum 1000 and CurrentPage 3 this keeps rows 2001 to
             // 3000, taking rownum <= 3000 inside and rn > 2000 outside.
-            string sql = "SELECT * FROM ( select rownum rn, mt.* from (" + QuerySql + ") mt where rownum <= " + (Convert.ToInt32(PageNum) * Convert.ToInt32(CurrentPage)).ToString() + " ) where rn > " + (Convert.ToInt32(PageNum) * (Convert.ToInt32(CurrentPage) - 1)).ToString();
-            return sql;
+            return "SELECT * FROM ( select rownum rn, mt.* from (" + QuerySql + ") mt where rownum <= " + (PageNum * CurrentPage).ToString() + " ) where rn > " + (PageNum * (CurrentPage - 1)).ToString();
         }
         private System.Collections.Generic.List<int> GetTotalPage()
         {

@@ -79,8 +79,7 @@ namespace W.Client.Views.JD
                             Application.Current.Dispatcher.Invoke(() => { DataList?.Clear(); IsLoading = true; });
                             // Parameters is rebuilt empty just before this, so the statement runs
                             // with no bound values.
-                            DataTable dataTable = DataQuery.Query(this.QuerySql, Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true, DbType.Kindee);
-                            e.Result = dataTable;
+                            e.Result = DataQuery.Query(this.QuerySql, Parameters.ToArray(), DataColumnUtils.IsSelectedDefaultFalse, true, DbType.Kindee);
                         }
                         catch (Exception ex)
                         {
@@ -701,11 +700,9 @@ namespace W.Client.Views.JD
             // Row window for the page: with PageNum 1000 and CurrentPage 3 it keeps rn 2001 to
             // 3000 (rn > 2000 and rownum <= 3000). This also refreshes TotalPage and TotalCount
             // from GetTotalPage.
-            string PageSql = @"SELECT * FROM ( select rownum rn, mt.* from (" + QuerySql + ") mt where rownum <= " + (Convert.ToInt32(PageNum) * Convert.ToInt32(CurrentPage)).ToString()
+            return @"SELECT * FROM ( select rownum rn, mt.* from (" + QuerySql + ") mt where rownum <= " + (PageNum * CurrentPage).ToString()
 
-                + " ) where rn > " + (Convert.ToInt32(PageNum) * (Convert.ToInt32(CurrentPage) - 1)).ToString();
-
-            return PageSql;
+                + " ) where rn > " + (PageNum * (CurrentPage - 1)).ToString();
 
         }
 

@@ -129,7 +129,7 @@ namespace W.Client.Views.JD
                  {
                      for (int i = 0; i < pay.Length; i++)
                      {
-                         if (string.IsNullOrEmpty(pay[i].ToString()) || string.IsNullOrEmpty(kd[i].ToString()))
+                         if (string.IsNullOrEmpty(pay[i]) || string.IsNullOrEmpty(kd[i]))
                              continue;
 
                          var pay_rows = DataQuery.Query("select * from T_ACCOUNT_KINGDEE where name = '" + pay[i].Replace("'", "''") + "' ", DbType.RenvorioPay);
@@ -250,13 +250,13 @@ namespace W.Client.Views.JD
                 {
                     for (int i = 0; i < pay.Length; i++)
                     {
-                        if (string.IsNullOrEmpty(pay[i].ToString()) || string.IsNullOrEmpty(kd[i].ToString()))
+                        if (string.IsNullOrEmpty(pay[i]) || string.IsNullOrEmpty(kd[i]))
                             continue;
 
                         //#ID用户ID
-                        string pay_temp = pay[i].ToString().Replace("'", "''");
+                        string pay_temp = pay[i].Replace("'", "''");
 
-                        if (pay_temp.ToString().StartsWith("#ID"))
+                        if (pay_temp.StartsWith("#ID"))
                         {
                             var userid = pay_temp.Replace("#ID", "");
                             
